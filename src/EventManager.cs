@@ -26,7 +26,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public enum eElevatorStatus
 	{
-		_1_4_,
+		FirstToFourth,
 		_1_4_5,
 		_1_4_B1,
 		_1_4_6_BI,
@@ -138,7 +138,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		{
 			brackets[0] = "「";
 			brackets[1] = "」";
-			if (DataManager.sv.readDataOnDLC.language != Language.JA && DataManager.sv.readDataOnDLC.language != Language.CH && DataManager.sv.readDataOnDLC.language != Language.RU)
+			if (DataManager.sv.readDataOnDLC.language != Language.JP && DataManager.sv.readDataOnDLC.language != Language.CH && DataManager.sv.readDataOnDLC.language != Language.RU)
 			{
 				brackets[0] = "\"";
 				brackets[1] = "\"";
@@ -157,7 +157,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		else
 		{
 			brackets[0] = "「";
-			if (DataManager.sv.readDataOnDLC.language != Language.JA && DataManager.sv.readDataOnDLC.language != Language.CH && DataManager.sv.readDataOnDLC.language != Language.RU)
+			if (DataManager.sv.readDataOnDLC.language != Language.JP && DataManager.sv.readDataOnDLC.language != Language.CH && DataManager.sv.readDataOnDLC.language != Language.RU)
 			{
 				brackets[0] = "\"";
 			}
@@ -533,11 +533,11 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				}
 				if (fileName == "nonChr" || valBox.Length >= 11)
 				{
-					gameObject2.GetComponent<MapObject>().InitializeObj(originTileId, new Point2(posX, posY), chr: false, chrName, objType, fileNameId, 0, rotate, aiType, moveX, moveY);
+					gameObject2.GetComponent<MapObject>().InitializeObj(originTileId, new Point2(posX, posY), originIsCharacter: false, chrName, objType, fileNameId, 0, rotate, aiType, moveX, moveY);
 				}
 				else
 				{
-					gameObject2.GetComponent<MapObject>().InitializeObj(originTileId, new Point2(posX, posY), chr: true, chrName, 0, fileNameId, 0, rotate, aiType, moveX, moveY);
+					gameObject2.GetComponent<MapObject>().InitializeObj(originTileId, new Point2(posX, posY), originIsCharacter: true, chrName, 0, fileNameId, 0, rotate, aiType, moveX, moveY);
 				}
 				// An existing entry under the same id is replaced, so a duplicate id swaps in the
 				// new object rather than throwing.
@@ -1498,7 +1498,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				// LastGameChapter is overwritten with the next number taken from text.
 				SteamAchieveUtils.OnCompleteChapter(DataManager.sv.readData.LastGameChapter);
 				DataManager.sv.readData.LastGameChapter = int.Parse(text);
-				SingletonMonoBehaviour<UtilManager>.Instance.SaveMethod(7, write: true);
+				SingletonMonoBehaviour<UtilManager>.Instance.SaveMethod(7, autoSaveIsInterlude: true);
 			}
 			else if (i == 9)
 			{
@@ -1662,7 +1662,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		switch (i)
 		{
 		case 0:
-			elevatorState = eElevatorStatus._1_4_;
+			elevatorState = eElevatorStatus.FirstToFourth;
 			break;
 		case 1:
 			elevatorState = eElevatorStatus._1_4_5;
@@ -1686,7 +1686,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 	public void MapMove(int tileId)
 	{
 		SingletonMonoBehaviour<Player>.Instance.UpdatePlayerPosition();
-		SingletonMonoBehaviour<UtilManager>.Instance.SaveMethod(7, write: false);
+		SingletonMonoBehaviour<UtilManager>.Instance.SaveMethod(7, autoSaveIsInterlude: false);
 		state = eStatus.Event;
 		StartCoroutine(MapMoveCoroutine(tileId));
 	}

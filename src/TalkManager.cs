@@ -361,7 +361,7 @@ public class TalkManager : SingletonMonoBehaviour<TalkManager>
 		{
 			EventSystem.current.SetSelectedGameObject(SingletonMonoBehaviour<UtilManager>.Instance.InitialButtonGameObjectOnCheckPanel);
 		}
-		else if(SingletonMonoBehaviour<UtilManager>.Instance.UiStatus ==UtilManager.eUiStatus.Idle )
+		else if(SingletonMonoBehaviour<UtilManager>.Instance.UiStatus ==UtilManager.eUiStatus.Close )
 		{
 			EventSystem.current.SetSelectedGameObject(null);
 		}

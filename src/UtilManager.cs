@@ -1082,7 +1082,7 @@ public class UtilManager : SingletonMonoBehaviour<UtilManager>
     {
         string title;
 
-        if (DataManager.sv.readDataOnDLC.language == Language.Japanese || DataManager.sv.readDataOnDLC.language == Language.CH)
+        if (DataManager.sv.readDataOnDLC.language == Language.JP || DataManager.sv.readDataOnDLC.language == Language.CH)
         {
             title = "第" + DataManager.sv.readData.LastGameChapter + "章　" + DataManager.sv.readData.LastMapTitle;
         }
