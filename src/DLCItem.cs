@@ -83,8 +83,9 @@ public class DLCItem : MonoBehaviour
         }
         else if (DataManager.sv.readDataOnDLC.DLC1[EpisodeNo] == (int)DLCOpenFlag.Locked)
         {
-            // Locked: episodes 14 to 18 need episode number minus 10 (4 to 8) to be Already.
-            if (EpisodeNo == 14 || EpisodeNo == 15 || EpisodeNo == 16 || EpisodeNo == 17 || EpisodeNo == 18)
+            // Locked: episodes 14 to 17 need episode number minus 10 (4 to 7) to be Already, and 18
+            // needs episode 9.
+            if (EpisodeNo == 14 || EpisodeNo == 15 || EpisodeNo == 16 || EpisodeNo == 17)
             {
                 if (DataManager.sv.readDataOnDLC.DLC1[EpisodeNo - 10] != (int)DLCOpenFlag.Already)
                 {

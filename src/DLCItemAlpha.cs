@@ -42,7 +42,7 @@ public class DLCItemAlpha : MonoBehaviour
         else
         {
             // 課金購入済みなら「FREE」
-            if (DataManager.sv.readDataOnDLC.Plan1 || DataManager.sv.readDataOnDLC.PackA || DataManager.sv.readDataOnDLC.PackA)
+            if (DataManager.sv.readDataOnDLC.Plan1 || DataManager.sv.readDataOnDLC.PackA || DataManager.sv.readDataOnDLC.PackB)
             {
                 Destroy(LockPanel);
             }

@@ -1364,12 +1364,12 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				titlecallChapter.text = "Chapter " + DataManager.sv.readData.LastGameChapter;
 			}
 			// Rewrites only the first run of digits with its integer value, e.g. "Part 007"
-			// becomes "Part 7". Regex.Replace, however, changes every run to that same number.
+			// becomes "Part 7".
 			Match match = new Regex("[0-9]+").Match(text);
 			if (match.Success)
 			{
 				int num = int.Parse(match.Value);
-				text = Regex.Replace(text, "[0-9]+", num.ToString());
+				text = new Regex("[0-9]+").Replace(text, num.ToString(), 1);
 			}
 			titlecallSubTitle.text = text;
 		}

@@ -184,14 +184,14 @@ public class MapManager : SingletonMonoBehaviour<MapManager>
 
 				Vector3 position = new Vector3(setX, setY, setZ);
 
-				// 1 is drawn black, 101 to 998 white, and 0 in a two-color checkerboard; any other
+				// 1 is drawn black, 101 to 999 white, and 0 in a two-color checkerboard; any other
 				// value gets an empty placeholder.
 				if (tileValue == 1)
 				{
 					tile = Object.Instantiate(blackHex, position, Quaternion.identity);
 				}
 
-				else if (tileValue > 100 && tileValue < 999)
+				else if (tileValue > 100 && tileValue <= 999)
 				{
 					tile = Object.Instantiate(whiteHex, position, Quaternion.identity);
 				}
@@ -233,7 +233,6 @@ public class MapManager : SingletonMonoBehaviour<MapManager>
 			{
 				int tileValue = layer.Get(x, y);
 
-				// This bound includes 999, while SetDebugTile stops at 998.
 				if (tileValue > 100 && tileValue <= 999)
 				{
 					GameObject tile = CreateEntranceTile(x, y);

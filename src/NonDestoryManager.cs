@@ -86,8 +86,7 @@ public class NonDestoryManager : SingletonMonoBehaviour<NonDestoryManager>
 		}
 		else if (specifyLanguage == Language.TU)
 		{
-			// TU returns the KO spacing; lineSpacingTU is never read here.
-			return lineSpacingKO;
+			return lineSpacingTU;
 		}
 		else
 		{

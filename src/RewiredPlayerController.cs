@@ -11,6 +11,35 @@ public class RewiredPlayerController : MonoBehaviour
         PushLog();
 
         PushSendTextButton();
+
+        PushMove();
+    }
+
+    // ---押した方向へ1マス歩く---
+    private void PushMove()
+    {
+        // Walking waits while an event runs, a menu, prompt or floor panel is open, or the player
+        // is still on the way.
+        if (SingletonMonoBehaviour<EventManager>.Instance.state == EventManager.eStatus.Event
+            || SingletonMonoBehaviour<UtilManager>.Instance.UiStatus != UtilManager.eUiStatus.Close
+            || SingletonMonoBehaviour<UtilManager>.Instance.CheckStatus != UtilManager.eCheckStatus.Close
+            || SingletonMonoBehaviour<UtilManager>.Instance.SelectFloorPanelStatus != UtilManager.eSelectFloorPanelStatus.Close
+            || SingletonMonoBehaviour<Player>.Instance.mapObject.state != MapObject.eStatus.Idle)
+        {
+            return;
+        }
+
+        Player player = SingletonMonoBehaviour<Player>.Instance;
+        player.eJoyStickMoveState = CalculateMoveState();
+
+        // The screen directions of MapManager.ClcCoordinateX/Y, one tile at a time.
+        switch (player.eJoyStickMoveState)
+        {
+            case Player.eJoyStickMove.UR: player.PlayerMove(new Point2(0, -1)); break;
+            case Player.eJoyStickMove.UL: player.PlayerMove(new Point2(-1, 0)); break;
+            case Player.eJoyStickMove.BR: player.PlayerMove(new Point2(1, 0)); break;
+            case Player.eJoyStickMove.BL: player.PlayerMove(new Point2(0, 1)); break;
+        }
     }
 
     // ---押したキーから移動方向を決める---

@@ -40,6 +40,7 @@ public class ScrollControl : MonoBehaviour
                     else
                         select = cells[0].gameObject;
 
+                    EventSystem.current.SetSelectedGameObject(select);
                     ControllerManager.CM.lastObjName = null;
                     ControllerManager.CM.notOpen = false;
                 }

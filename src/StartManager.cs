@@ -216,9 +216,6 @@ public class StartManager : SingletonMonoBehaviour<StartManager>
 
         // 総集編から帰ったらSSパネルを再生
         if (CurrentState.SS) { SideStoryPanelOnStart(); }
-        // SS is consumed once. After SideStoryPanelOnStart has restored the panel, later loads of
-        // this scene start at the top menu.
-        CurrentState.SS = false;
 
         // 初期化
         ControllerManager.CM.customInput.isMove = false;
@@ -246,6 +243,10 @@ public class StartManager : SingletonMonoBehaviour<StartManager>
                 EventSystem.current.SetSelectedGameObject(InitialButtonOnTopButton);
             }
         }
+
+        // SS is consumed once. After SideStoryPanelOnStart has restored the panel, later loads of
+        // this scene start at the top menu.
+        CurrentState.SS = false;
 
         SteamAchieveUtils.Setup();
     }
@@ -554,6 +555,10 @@ public class StartManager : SingletonMonoBehaviour<StartManager>
 
     public void PushOpenControllerGuide()
     {
+        if (UiStatus == StartManager.eUiStatus.Running) return;
+
+        SingletonMonoBehaviour<SoundManager>.Instance.ButtonSE(2);
+        StartCoroutine(PushOpenControllerGuideCoroutine());
     }
 
     public IEnumerator PushOpenControllerGuideCoroutine()

@@ -28,9 +28,8 @@ public static class SteamLocalizeUtils
 		{
 			case "japanese" : 	return Language.JP;
 			case "english" : 	return Language.EN;
-			// Only traditional Chinese is matched here, so a client set to simplified Chinese
-			// falls to the default English.
 			case "tchinese" : 	return Language.CH;
+			case "schinese" : 	return Language.CH;
 			case "spanish" : 	return Language.ES;
 			case "french" : 	return Language.FR;
 			case "russian" : 	return Language.RU;

@@ -164,7 +164,7 @@ public class TalkManager : SingletonMonoBehaviour<TalkManager>
 		if (currentText.Length >= 150) {
 			if(DataManager.sv.readDataOnDLC.language != Language.JP && DataManager.sv.readDataOnDLC.language != Language.CH)
 			 {
-				currentFontSize = normalPanel.transform.Find ("Text").GetComponent<Text> ().fontSize;
+				if (currentFontSize == 0) currentFontSize = normalPanel.transform.Find ("Text").GetComponent<Text> ().fontSize;
 				normalPanel.transform.Find ("Text").GetComponent<Text> ().fontSize = (int)(currentFontSize *0.8f) ;//全ての言語の文字数が日本語版より圧倒的に多いので
 			 }
 		}else{

@@ -987,13 +987,13 @@ public class UtilManager : SingletonMonoBehaviour<UtilManager>
 
                     CheckStatus = UtilManager.eCheckStatus.Running;
 
-                    // In this branch the prompt stays open after saving. Only the interlude branch
-                    // closes it straight away.
                     if (!DataManager.sv.readData.IsInterlude)
                     {
                         try
                         {
                             CheckStatus = UtilManager.eCheckStatus.Open;
+
+                            StartCoroutine(PushCheckUICoroutine(0));
                         }
                         catch
                         {
