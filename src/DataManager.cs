@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Owns the save data: read from persistentDataPath/savedata.json on first use and written back by
+/// Save.
+/// </summary>
+public static class DataManager
+{
+	private const string FileName = "savedata.json";
+
+	private static SaveData saveData;
+
+	// The folder saveData was read from; a different persistentDataPath reads again.
+	private static string loadedFrom;
+
+	public static SaveData sv
+	{
+		get
+		{
+			if (saveData == null || loadedFrom != Application.persistentDataPath)
+			{
+				Load();
+			}
+			return saveData;
+		}
+	}
+
+	public static bool IsChinese
+	{
+		get { return SingletonMonoBehaviour<NonDestoryManager>.Instance.pubMode == PUB_MODE.CH; }
+	}
+
+	public static void Save()
+	{
+		SaveData data = sv;
+		Directory.CreateDirectory(loadedFrom);
+		File.WriteAllText(Path.Combine(loadedFrom, FileName), JsonUtility.ToJson(data));
+	}
+
+	/// <summary>
+	/// A missing or unreadable file gives a new save, whose language is the Steam client's or the
+	/// system's.
+	/// </summary>
+	private static void Load()
+	{
+		loadedFrom = Application.persistentDataPath;
+		string path = Path.Combine(loadedFrom, FileName);
+		saveData = null;
+		if (File.Exists(path))
+		{
+			try
+			{
+				saveData = JsonUtility.FromJson<SaveData>(File.ReadAllText(path));
+			}
+			catch (Exception e)
+			{
+				Debug.LogWarning("savedata.json could not be read, starting a new save: " + e.Message);
+			}
+		}
+		if (saveData == null)
+		{
+			saveData = new SaveData();
+			saveData.readDataOnDLC.language = SteamLocalizeUtils.GetDefaultLanguage();
+		}
+	}
+}
