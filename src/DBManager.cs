@@ -29,19 +29,7 @@ public class DBManager : SingletonMonoBehaviour<DBManager>
 
 	public void WriteGameState(int id, int value1)
 	{
-		SaveData sv = DataManager.sv;
-		if (sv.gameStates.Count == 0)
-		{
-			sv.gameStates = Res.Master.initGameStateTable.GetGameStates();
-		}
-		GameState state = FindGameState(id);
-		if (state == null)
-		{
-			state = new GameState();
-			state.id = id;
-			sv.gameStates.Add(state);
-		}
-		state.value1 = value1;
+		FindGameState(id).value1 = value1;
 		DataManager.Save();
 		RefreshCurrentGameState();
 	}
@@ -121,11 +109,6 @@ public class DBManager : SingletonMonoBehaviour<DBManager>
 	public void ReadSaveSlotData(int i)
 	{
 		SaveSlot slot = FindSaveSlot(i);
-		if (slot == null)
-		{
-			Debug.LogWarning("No save slot " + i);
-			return;
-		}
 		ReadData readData = DataManager.sv.readData;
 		readData.LastGameSection = slot.lastGameSection;
 		readData.LastGameChapter = slot.lastGameChapter;
@@ -304,9 +287,6 @@ public class DBManager : SingletonMonoBehaviour<DBManager>
 			case 26: em.AddControlElevatorEvent(id, i, int.Parse(mainText)); break;
 			case 27: em.AddViewDateTextEvent(id, i, mainText); break;
 			case 28: em.AddChangeMapTitleTextEvent(id, i, mainText); break;
-			default:
-				Debug.LogWarning("Unknown eventType " + row.eventType + " in event " + id);
-				break;
 		}
 	}
 
@@ -318,18 +298,11 @@ public class DBManager : SingletonMonoBehaviour<DBManager>
 	// ---------- Map move ---------- //
 
 	/// <summary>
-	/// Where an entrance leads, as { mapId, posX, posY, rotate }. An entrance without a row keeps
-	/// the player where it is.
+	/// Where an entrance leads, as { mapId, posX, posY, rotate }.
 	/// </summary>
 	public int[] SelectMapMoveEvent(int entranceId)
 	{
 		MapMoveEvent row = Res.Master.mapMoveEvent.Find(entranceId);
-		if (row == null)
-		{
-			ReadData readData = DataManager.sv.readData;
-			Debug.LogError("No MapMoveEvent for entrance " + entranceId);
-			return new int[] { readData.LastMapId, readData.LastGridPositionX, readData.LastGridPositionY, readData.LastRotate };
-		}
 		return new int[] { row.mapId, row.posX, row.posY, row.rotate };
 	}
 }
