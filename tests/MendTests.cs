@@ -1,0 +1,169 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The slips mended in the first commit's files, each where a test can fail on it.</summary>
+[Collection("Engine")]
+public class MendTests
+{
+    [Fact]
+    public void TurkishTakesItsOwnLineSpacing()
+    {
+        InProcess.Reset();
+        NonDestoryManager manager = NonDestoryManager.Instance;
+        manager.lineSpacingKO = 1.2f;
+        manager.lineSpacingTU = 0.9f;
+
+        Assert.Equal(0.9f, manager.GetLanguageLineSpacing(Language.TU));
+        Assert.Equal(1.2f, manager.GetLanguageLineSpacing(Language.KO));
+    }
+
+    [Fact]
+    public void ASimplifiedChineseSteamClientGivesChinese()
+    {
+        SteamManager.HostLanguage = "schinese";
+        try
+        {
+            Assert.Equal(Language.CH, SteamLocalizeUtils.GetDefaultLanguage());
+        }
+        finally
+        {
+            SteamManager.HostLanguage = null;
+        }
+    }
+
+    private static DLCItem Episode(int episodeNo)
+    {
+        GameObject lockPanel = new GameObject("LockPanel");
+        lockPanel.AddComponent<Image>();
+        lockPanel.AddComponent<Button>();
+        new GameObject("Image").transform.SetParent(lockPanel.transform, false);
+        DLCItem item = new GameObject("Element" + episodeNo).AddComponent<DLCItem>();
+        item.EpisodeNo = episodeNo;
+        item.LockPanel = lockPanel;
+        item.ShouldDestroiedObj = new GameObject[0];
+        return item;
+    }
+
+    [Fact]
+    public void LockedEpisode18WaitsForEpisode9()
+    {
+        InProcess.Reset();
+        int[] dlc = DataManager.sv.readDataOnDLC.DLC1;
+        dlc[18] = (int)DLCOpenFlag.Locked;
+        dlc[8] = (int)DLCOpenFlag.Already;
+        DLCItem hidden = Episode(18);
+        StandIn.RunFrame();
+        Assert.True(hidden == null);
+
+        dlc[9] = (int)DLCOpenFlag.Already;
+        DLCItem shown = Episode(18);
+        StandIn.RunFrame();
+        Assert.False(shown == null);
+        Assert.Null(shown.LockPanel.transform.Find("Image"));
+    }
+
+    [Fact]
+    public void PackBFreesTheLatestEpisodeEntry()
+    {
+        InProcess.Reset();
+        int[] dlc = DataManager.sv.readDataOnDLC.DLC1;
+        dlc[1] = (int)DLCOpenFlag.Already;
+        DataManager.sv.readDataOnDLC.PackB = true;
+        GameObject entry = new GameObject("DLCItemAlpha");
+        entry.AddComponent<Button>();
+        DLCItemAlpha alpha = entry.AddComponent<DLCItemAlpha>();
+        alpha.LockPanel = new GameObject("LockPanel");
+        alpha.EPText = new GameObject("EPText").AddComponent<Text>();
+
+        StandIn.RunFrame();
+
+        Assert.Equal("EP2", alpha.EPText.text);
+        Assert.True(alpha.LockPanel == null);
+    }
+
+    [Fact]
+    public void AChapterTitleRewritesOnlyItsFirstNumber()
+    {
+        InProcess.Reset();
+        GameObject player = new GameObject("Player");
+        player.AddComponent<MapObject>();
+        player.AddComponent<Player>();
+        EventManager events = new GameObject("EventManager").AddComponent<EventManager>();
+        events.titlecallChapter = new GameObject("Chapter").AddComponent<Text>();
+        events.titlecallSubTitle = new GameObject("SubTitle").AddComponent<Text>();
+        events.titlecallEnd = new GameObject("End").AddComponent<Text>();
+        events.CreateEventNodeClass(7, 1);
+        events.AddTitleCallEvent(7, 0, "1:Part 007 of 12");
+
+        events.ExecuteNewEventNode(7);
+
+        Assert.Equal("Part 7 of 12", events.titlecallSubTitle.text);
+    }
+
+    [Fact]
+    public void TheUnderLawScrollSelectsItsSecondToLastCell()
+    {
+        InProcess.Reset();
+        GameObject system = new GameObject("EventSystem");
+        system.AddComponent<EventSystem>();
+        ControllerManager controller = new GameObject("ControllerManager").AddComponent<ControllerManager>();
+        controller.customInput = system.AddComponent<CustomInput>();
+        controller.notOpen = true;
+        controller.lastObjName = "Element3";
+        GameObject content = new GameObject("Content");
+        content.AddComponent<RectTransform>();
+        content.tag = "UnderLaw";
+        content.AddComponent<ScrollControl>();
+        GameObject[] cells = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            cells[i] = new GameObject("Element" + (i + 1));
+            cells[i].AddComponent<RectTransform>();
+            cells[i].tag = "UnderLaw";
+            cells[i].transform.SetParent(content.transform, false);
+        }
+
+        for (int i = 0; i < 20; i++)
+        {
+            StandIn.RunFrame();
+        }
+
+        Assert.Same(cells[1], EventSystem.current.currentSelectedGameObject);
+        Assert.False(controller.notOpen);
+        Assert.Null(controller.lastObjName);
+    }
+
+    [Fact]
+    public void TheDebugGridDrawsElevatorTile999White()
+    {
+        InProcess.Reset();
+        MapManager map = new GameObject("MapManager").AddComponent<MapManager>();
+        foreach (string hex in new[] { "blackHex", "whiteHex", "blueHex", "yellowHex" })
+        {
+            GameObject prefab = new GameObject(hex);
+            StandIn.KeepAsAsset(prefab);
+            typeof(MapManager).GetField(hex).SetValue(map, prefab);
+        }
+        map.layer = new Layer2D(3, 1);
+        map.layer.Set(0, 0, 999);
+        map.layer.Set(1, 0, 101);
+        map.layer.Set(2, 0, 1);
+
+        typeof(MapManager).GetMethod("SetDebugTile", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(map, null);
+
+        Assert.Equal(2, CountChildren("whiteHex(Clone)"));
+    }
+
+    private static int CountChildren(string name)
+    {
+        int count = 0;
+        foreach (Transform child in GameObject.FindGameObjectsWithTag("destroy")[0].transform)
+        {
+            if (child.gameObject.name == name) count++;
+        }
+        return count;
+    }
+}
