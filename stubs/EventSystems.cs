@@ -108,7 +108,8 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public class StandaloneInputModule : PointerInputModule
+    /// <summary>Process is left to the subclass (the game's IgnoreMouseInputModule).</summary>
+    public abstract class StandaloneInputModule : PointerInputModule
     {
         private float previousHorizontal;
         private float previousVertical;
@@ -120,23 +121,6 @@ namespace UnityEngine.EventSystems
         public string submitButton { get; set; } = "Submit";
 
         public string cancelButton { get; set; } = "Cancel";
-
-        public override void Process()
-        {
-            bool usedEvent = SendUpdateEventToSelectedObject();
-            if (eventSystem.sendNavigationEvents)
-            {
-                if (!usedEvent)
-                {
-                    usedEvent |= SendMoveEventToSelectedObject();
-                }
-                if (!usedEvent)
-                {
-                    SendSubmitEventToSelectedObject();
-                }
-            }
-            ProcessMouseEvent();
-        }
 
         protected bool SendUpdateEventToSelectedObject()
         {

@@ -48,6 +48,15 @@ public static class HostRun
         }
     }
 
+    /// <summary>A new save folder holding a prepared savedata.json (SaveData's JSON; fields left
+    /// out keep their defaults).</summary>
+    public static string SaveDirWith(string json)
+    {
+        string dir = NewSaveDir();
+        File.WriteAllText(Path.Combine(dir, "savedata.json"), json);
+        return dir;
+    }
+
     /// <summary>The save file a run left.</summary>
     public static string SaveFile(string saveDir)
     {

@@ -166,4 +166,22 @@ public class MendTests
         }
         return count;
     }
+
+    [Fact]
+    public void LongTextsShrinkTheTalkFontOnlyOnce()
+    {
+        InProcess.Reset();
+        DataManager.sv.readDataOnDLC.language = Language.EN;
+        StandIn.Build(MainScene.Build);
+        StandIn.RunFrame();
+        TalkManager talk = TalkManager.Instance;
+        Text text = talk.normalPanel.transform.Find("Text").GetComponent<Text>();
+        int size = text.fontSize;
+        string[] longText = { new string('a', 150) };
+
+        talk.StartTalk(longText, "Mira");
+        talk.StartTalk(longText, "Mira");
+
+        Assert.Equal((int)(size * 0.8f), text.fontSize);
+    }
 }

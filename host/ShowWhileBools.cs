@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays the part of the UI's animation clips, which the stand-in Animator does not have: a
+/// panel shows while any of its bools on this object's Animator is true.
+/// </summary>
+public class ShowWhileBools : MonoBehaviour
+{
+    public GameObject panel;
+    public string[] bools;
+
+    private void Update()
+    {
+        Animator animator = GetComponent<Animator>();
+        bool open = false;
+        foreach (string name in bools)
+        {
+            bool value;
+            open |= animator.bools.TryGetValue(name, out value) && value;
+        }
+        if (panel.activeSelf != open)
+        {
+            panel.SetActive(open);
+        }
+    }
+}
