@@ -38,9 +38,13 @@ public static class ScreenText
                 {
                     if (pair.Value) on.Add(pair.Key);
                 }
-                if (on.Count > 0 || animator.lastTrigger != null)
+                if (animator.lastTrigger != null)
                 {
-                    sb.AppendLine("anim " + PathOf(go) + ": " + string.Join(" ", on) + (animator.lastTrigger != null ? " [" + animator.lastTrigger + "]" : ""));
+                    on.Add("[" + animator.lastTrigger + "]");
+                }
+                if (on.Count > 0)
+                {
+                    sb.AppendLine("anim " + PathOf(go) + ": " + string.Join(" ", on));
                 }
             }
             AudioSource audio = go.GetComponent<AudioSource>();

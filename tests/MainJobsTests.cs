@@ -75,7 +75,7 @@ public class MainJobsTests
         string output = HostRun.RunIn(dir, NewGame + Walk("Right Right Right") + "Right\nwait 0.2\nscreen\nwait 3\nscreen\n" + Walk("Left") + "wait 4\nscreen\n");
 
         string[] screens = Screens(output);
-        Assert.Contains("anim Canvas/StagingPanel:  [MapMove]", screens[^3]);
+        Assert.Contains("anim Canvas/StagingPanel: [MapMove]", screens[^3]);
         Assert.Contains("player: tile 1,5 facing 2", screens[^2]);
         Assert.Contains("map: 駅のホーム", screens[^2]);
         Assert.Contains("map: 駅のホール", screens[^1]);

@@ -47,7 +47,7 @@ public class TitleJobsTests
     {
         string[] screens = Screens(HostRun.Run(Title + "A\nwait 1\nscreen\nwait 2\nscreen\n"));
 
-        Assert.Contains("anim Canvas/Staging:  [FadeOut_Black]", screens[1]);
+        Assert.Contains("anim Canvas/Staging: [FadeOut_Black]", screens[1]);
         Assert.StartsWith("Main", screens[2]);
     }
 
