@@ -90,6 +90,42 @@ public static class Boot
         return root;
     }
 
+    /// <summary>The credit panel prefab (CreditPanelPref of the title and the ending): scrolled
+    /// credits and a B close button.</summary>
+    public static GameObject CreditPanelPrefab()
+    {
+        GameObject panel = Make.Obj("CreditPanel");
+        panel.AddComponent<ScrollRect>();
+        panel.AddComponent<Image>();
+        CreditPanel credit = panel.AddComponent<CreditPanel>();
+        GameObject content = Make.Path(panel, "Viewport/Content");
+        content.AddComponent<SimpleScrollControl>();
+        credit.ContentRect = content.GetComponent<RectTransform>();
+        credit.Element1 = Credit("Element1", content, "Credits");
+        Credit("Element2", content, "Staff");
+        credit.TransLation = new GameObject[] { Credit("Translation", content, "Translation") };
+        credit.ElementCH = new GameObject[] { Credit("TranslationCH", content, "中文翻译") };
+        credit.CHLogo = Credit("CHLogo", content, "");
+        credit.Element6 = Credit("Element6", content, "Music");
+        credit.EndElement = new GameObject[] { Credit("End", content, "Thank you for playing") };
+        credit.DraneViaLogo = Credit("DraneViaLogo", content, "");
+        GameObject close = Make.Obj("CloseButton", panel);
+        CloseButton closeButton = close.AddComponent<CloseButton>();
+        closeButton.Frame = close.AddComponent<Image>();
+        closeButton.ButtonIcon = Make.Image("Icon", close);
+        closeButton.CloseText = Make.Text("Text", close, "B Close");
+        credit.closeButton = close;
+        StandIn.KeepAsAsset(panel);
+        return panel;
+    }
+
+    private static GameObject Credit(string name, GameObject content, string text)
+    {
+        Text line = Make.Text(name, content, text);
+        line.gameObject.AddComponent<HorizontalLayoutGroup>();
+        return line.gameObject;
+    }
+
     public static void KeptObjects(Options options)
     {
         GameObject nonDestroy = new GameObject("NonDestoryManager");

@@ -115,44 +115,11 @@ public static class MainScene
         Make.Text("Text", events.startChapter);
         Make.Image("LineImage", events.startChapter);
 
-        events.CreditPanelPref = CreditPanelPrefab();
+        events.CreditPanelPref = Boot.CreditPanelPrefab();
         events.LogoImage = Make.Anim("LogoImage", canvas, false).gameObject;
         events.LogoImage_mini = Make.Anim("LogoImage_mini", canvas);
         events.dateText = Make.Anim("DateText", canvas);
         events.dateText.gameObject.AddComponent<Text>();
-    }
-
-    /// <summary>The credits that roll at the ending: a scroll view whose content rises.</summary>
-    private static GameObject CreditPanelPrefab()
-    {
-        GameObject root = Make.Obj("CreditPanel");
-        root.AddComponent<Image>();
-        root.AddComponent<ScrollRect>();
-        CreditPanel credit = root.AddComponent<CreditPanel>();
-        credit.closeButton = Make.Obj("CloseButton", root);
-        Make.Text("Text", credit.closeButton, "Close (B)");
-        GameObject content = Make.Path(root, "Viewport/Content");
-        credit.ContentRect = content.GetComponent<RectTransform>();
-        credit.Element1 = Layout("Element1", content, "Credits");
-        credit.TransLation = new GameObject[] { Layout("Translation", content, "Translation: the localisation team") };
-        credit.ElementCH = new GameObject[] { Layout("TranslationCH", content, "中文翻译") };
-        credit.CHLogo = Layout("CHLogo", content, null);
-        credit.Element6 = Layout("Element6", content, "Thank you for playing");
-        credit.DraneViaLogo = Layout("DraneViaLogo", content, null);
-        credit.EndElement = new GameObject[] { Layout("End", content, "The End") };
-        StandIn.KeepAsAsset(root);
-        return root;
-    }
-
-    private static GameObject Layout(string name, GameObject parent, string text)
-    {
-        GameObject go = Make.Obj(name, parent);
-        go.AddComponent<HorizontalLayoutGroup>();
-        if (text != null)
-        {
-            Make.Text("Text", go, text);
-        }
-        return go;
     }
 
     private static void BuildTalk(GameObject canvas)

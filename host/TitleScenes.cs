@@ -103,7 +103,7 @@ public static class TitleScenes
         GameObject sidePanel = SideStoryPanel(start, mainUI, new List<Button> { newGame, load, sideStory, controls, menu, quit });
         GameObject encyclopedia = Encyclopedia(mainUI);
         GameObject musicPanel = MusicPanel(start, mainUI);
-        start.CreditPanelPref = CreditPanelPrefab();
+        start.CreditPanelPref = Boot.CreditPanelPrefab();
 
         ShowWhile(mainUI, "openLoadPanel", start.SaveDataPanelGroup.gameObject);
         ShowWhile(mainUI, "openMenuPanel", start.OtherMenuPanelGroup.gameObject);
@@ -236,41 +236,6 @@ public static class TitleScenes
         }
         start.InitialButtonOnSoundMode = list.transform.Find("Track1").gameObject;
         return music;
-    }
-
-    /// <summary>The credit panel prefab (CreditPanelPref): scrolled credits and a B close button.</summary>
-    private static GameObject CreditPanelPrefab()
-    {
-        GameObject panel = Make.Obj("CreditPanel");
-        panel.AddComponent<ScrollRect>();
-        panel.AddComponent<Image>();
-        CreditPanel credit = panel.AddComponent<CreditPanel>();
-        GameObject content = Make.Path(panel, "Viewport/Content");
-        content.AddComponent<SimpleScrollControl>();
-        credit.ContentRect = content.GetComponent<RectTransform>();
-        credit.Element1 = Credit("Element1", content, "Credits");
-        Credit("Element2", content, "Staff");
-        credit.TransLation = new GameObject[] { Credit("Translation", content, "Translation") };
-        credit.ElementCH = new GameObject[] { Credit("TranslationCH", content, "中文翻译") };
-        credit.CHLogo = Credit("CHLogo", content, "");
-        credit.Element6 = Credit("Element6", content, "Music");
-        credit.EndElement = new GameObject[] { Credit("End", content, "Thank you for playing") };
-        credit.DraneViaLogo = Credit("DraneViaLogo", content, "");
-        GameObject close = Make.Obj("CloseButton", panel);
-        CloseButton closeButton = close.AddComponent<CloseButton>();
-        closeButton.Frame = close.AddComponent<Image>();
-        closeButton.ButtonIcon = Make.Image("Icon", close);
-        closeButton.CloseText = Make.Text("Text", close, "B Close");
-        credit.closeButton = close;
-        StandIn.KeepAsAsset(panel);
-        return panel;
-    }
-
-    private static GameObject Credit(string name, GameObject content, string text)
-    {
-        Text line = Make.Text(name, content, text);
-        line.gameObject.AddComponent<HorizontalLayoutGroup>();
-        return line.gameObject;
     }
 
     /// <summary>The debug scene: TestData with its text and buttons.</summary>

@@ -172,7 +172,7 @@ public class MainJobsTests
         string output = HostRun.RunIn(dir, NewGame + MiraEvent + ChapterEnd + Ending);
 
         string[] screens = Screens(output);
-        Assert.Contains("CreditPanel(Clone)/Viewport/Content/Element1/Text: Credits", screens[^2]);
+        Assert.Contains("CreditPanel(Clone)/Viewport/Content/Element1: Credits", screens[^2]);
         Assert.StartsWith("Start", screens[^1]);
         Assert.Contains("Side Stories", screens[^1]);
         Assert.Contains("{\"id\":0,\"title\":\"GameClear\",\"value1\":1", HostRun.SaveFile(dir));
@@ -182,8 +182,7 @@ public class MainJobsTests
     [Fact]
     public void InASideStoryTheMenuKeyOffersToReturnToTheTitle()
     {
-        string dir = HostRun.NewSaveDir();
-        File.WriteAllText(Path.Combine(dir, "savedata.json"), "{\"readDataOnDLC\":{\"language\":1},\"gameStates\":[{\"id\":0,\"value1\":1}]}");
+        string dir = HostRun.SaveDirWith("{\"readDataOnDLC\":{\"language\":1},\"gameStates\":[{\"id\":0,\"value1\":1}]}");
         string output = HostRun.RunIn(dir, "wait 10\nDown\nDown\nA\nwait 2\nA\nwait 8\nPlus\nwait 1\nscreen\nA\nwait 4\nscreen\n");
 
         string[] screens = Screens(output);
