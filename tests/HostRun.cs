@@ -57,6 +57,12 @@ public static class HostRun
         return dir;
     }
 
+    /// <summary>What each screen command printed, after what came before the first (index 0).</summary>
+    public static string[] Screens(string output)
+    {
+        return output.Split("== scene ");
+    }
+
     /// <summary>The save file a run left.</summary>
     public static string SaveFile(string saveDir)
     {

@@ -31,11 +31,6 @@ public class MainJobsTests
         return string.Concat(keys.Split(' ').Select(key => key + "\nwait 0.5\n"));
     }
 
-    private static string[] Screens(string output)
-    {
-        return output.Split("== scene ");
-    }
-
     /// <summary>A new game played and saved to slot 0, the save edited, then a second run that
     /// loads slot 0 from the menu.</summary>
     private static string LoadEdited(string before, string find, string replace, string after, params string[] options)
@@ -51,7 +46,7 @@ public class MainJobsTests
     {
         string output = LoadEdited(Walk("Right Up"), "\"lastShape\":0,\"lastMusic\":1", "\"lastShape\":3,\"lastMusic\":5", "screen\n");
 
-        string screen = Screens(output).Last();
+        string screen = HostRun.Screens(output).Last();
         Assert.Contains("player: tile 6,4 facing 0 sprite look3_RU", screen);
         Assert.Contains("object 1001 chr_a: tile 3,5 facing 2", screen);
         Assert.Contains("text Canvas/CurrentMapText: 駅のホール", screen);
@@ -63,7 +58,7 @@ public class MainJobsTests
     {
         string output = HostRun.Run(NewGame + "MoveH 1\nwait 0.5\nMoveH 1\nwait 0.5\nMoveH 1\nwait 0.5\nscreen\n" + Walk("Down Down Down Down Down") + "screen\n");
 
-        string[] screens = Screens(output);
+        string[] screens = HostRun.Screens(output);
         Assert.Contains("player: tile 8,5 facing 2", screens[^2]);
         Assert.Contains("player: tile 8,8 facing 3", screens[^1]);
     }
@@ -74,7 +69,7 @@ public class MainJobsTests
         string dir = HostRun.NewSaveDir();
         string output = HostRun.RunIn(dir, NewGame + Walk("Right Right Right") + "Right\nwait 0.2\nscreen\nwait 3\nscreen\n" + Walk("Left") + "wait 4\nscreen\n");
 
-        string[] screens = Screens(output);
+        string[] screens = HostRun.Screens(output);
         Assert.Contains("anim Canvas/StagingPanel: [MapMove]", screens[^3]);
         Assert.Contains("player: tile 1,5 facing 2", screens[^2]);
         Assert.Contains("map: 駅のホーム", screens[^2]);
@@ -88,7 +83,7 @@ public class MainJobsTests
     {
         string output = HostRun.Run(NewGame + Walk("Up Up Up Up Up") + "screen\nB\nwait 1\nscreen\n" + Walk("Up") + "Down\nA\nwait 3\nscreen\n");
 
-        string[] screens = Screens(output);
+        string[] screens = HostRun.Screens(output);
         Assert.Contains("anim Canvas/SelectFloorPanel: 1_4Open", screens[^3]);
         Assert.Contains("selected: Canvas/SelectFloorPanel/Floors/Floor1", screens[^3]);
         Assert.DoesNotContain("1_4Open", screens[^2]);
@@ -102,7 +97,7 @@ public class MainJobsTests
         string dir = HostRun.NewSaveDir();
         string output = HostRun.RunIn(dir, NewGame + Walk("Left") + "Left\nwait 0.2\nscreen\nwait 1\nY\nwait 0.2\nscreen\nwait 2\nB\nwait 3\nscreen\nA\nwait 6\nscreen\n");
 
-        string[] screens = Screens(output);
+        string[] screens = HostRun.Screens(output);
         Assert.Matches("NormalPanel/Text: \"Oh,[^\\n]*<color=#FFFFFF00>", screens[^4]);
         Assert.Contains("NamePanel/Text: Mira", screens[^4]);
         Assert.Contains("anim chr_a(Clone)/Balloon: surprised", screens[^4]);
@@ -122,7 +117,7 @@ public class MainJobsTests
     {
         string output = HostRun.Run(NewGame + Walk("Left Left") + "wait 1\nX\nwait 0.5\nscreen\nB\nwait 0.5\nscreen\n");
 
-        string[] screens = Screens(output);
+        string[] screens = HostRun.Screens(output);
         Assert.Contains("selected: Canvas/BackLog/CloseButton", screens[^2]);
         Assert.Contains("BackLogElement(Clone)/MainText: The station hall. The train is not due yet.", screens[^2]);
         Assert.Contains("BackLogElement(Clone)/MainText: \"Oh, you are finally awake.\"", screens[^2]);
@@ -136,7 +131,7 @@ public class MainJobsTests
         string output = HostRun.Run(NewGame + Walk("Right") + "Plus\nwait 1\nA\nwait 1\nA\nwait 1\nscreen\nA\nwait 1\nscreen\n"
             + "Down\nDown\nDown\nDown\nDown\nDown\nDown\nA\nwait 1\nscreen\nPlus\nwait 1\n" + Walk("Right Right") + LoadSlot0 + "screen\n");
 
-        string[] screens = Screens(output);
+        string[] screens = HostRun.Screens(output);
         Assert.Contains("anim Canvas/CheckPanel: openCheckPanel", screens[^4]);
         Assert.Contains("text Canvas/CheckPanel/Window/Text: Save to this slot?", screens[^4]);
         Assert.Contains("SaveDataPanel/Slot0/Title: Ch.1　駅のホール", screens[^3]);
@@ -154,15 +149,15 @@ public class MainJobsTests
         string accept = HostRun.RunIn(dir, NewGame + MiraEvent + ChapterEnd + "screen\nA\nwait 1.5\nscreen\n" + string.Concat(Enumerable.Repeat("Down\n", 8)) + "A\nwait 1\nscreen\n");
         string cancel = HostRun.Run(NewGame + MiraEvent + ChapterEnd + "Right\nA\nwait 1\nscreen\n");
 
-        string[] screens = Screens(accept);
+        string[] screens = HostRun.Screens(accept);
         Assert.Contains("text Canvas/CheckPanel/Window/Text: A good place to stop. Save your game?", screens[^3]);
         Assert.Contains("anim Canvas/LogoImage_mini: view", screens[^3]);
         Assert.Matches("\"id\":7,\"useData\":true,\"titleText\":\"Ch.2　駅のホール\"[^}]*\"isInterlude\":true", HostRun.SaveFile(dir));
         Assert.Contains("anim Canvas/UIOpenPanel: titleCall", screens[^2]);
         Assert.Contains("selected: Canvas/UIOpenPanel/SaveDataPanel/Slot0", screens[^2]);
         Assert.Contains("NormalPanel/Text: \"The platform", screens[^1]);
-        Assert.Contains("NormalPanel/Text: \"The platform", Screens(cancel).Last());
-        Assert.DoesNotContain("openCheckPanel", Screens(cancel).Last());
+        Assert.Contains("NormalPanel/Text: \"The platform", HostRun.Screens(cancel).Last());
+        Assert.DoesNotContain("openCheckPanel", HostRun.Screens(cancel).Last());
     }
 
     [Fact]
@@ -171,7 +166,7 @@ public class MainJobsTests
         string dir = HostRun.NewSaveDir();
         string output = HostRun.RunIn(dir, NewGame + MiraEvent + ChapterEnd + Ending);
 
-        string[] screens = Screens(output);
+        string[] screens = HostRun.Screens(output);
         Assert.Contains("CreditPanel(Clone)/Viewport/Content/Element1: Credits", screens[^2]);
         Assert.StartsWith("Start", screens[^1]);
         Assert.Contains("Side Stories", screens[^1]);
@@ -185,7 +180,7 @@ public class MainJobsTests
         string dir = HostRun.SaveDirWith("{\"readDataOnDLC\":{\"language\":1},\"gameStates\":[{\"id\":0,\"value1\":1}]}");
         string output = HostRun.RunIn(dir, "wait 10\nDown\nDown\nA\nwait 2\nA\nwait 8\nPlus\nwait 1\nscreen\nA\nwait 4\nscreen\n");
 
-        string[] screens = Screens(output);
+        string[] screens = HostRun.Screens(output);
         Assert.Contains("NormalPanel/Text: \"This is a little extra story after the main one.\"", screens[^2]);
         Assert.Contains("text Canvas/CheckPanel/Window/Text: Return to the title screen?", screens[^2]);
         Assert.StartsWith("Start", screens[^1]);
@@ -208,7 +203,7 @@ public class MainJobsTests
         string output = HostRun.Run(NewGame + "screen\nPlus\nwait 0.5\nscreen\nPlus\nwait 1\n" + Walk("Left Left") + "wait 2\nA\nwait 2\nA\nwait 2\nscreen\nA\nwait 3\nscreen\nwait 3\nscreen\n"
             + "Plus\nwait 1\nDown\nDown\nA\nwait 1\nA\nwait 0.5\nscreen\nwait 0.7\nscreen\n");
 
-        string[] screens = Screens(output);
+        string[] screens = HostRun.Screens(output);
         Assert.Contains("audio SoundManager/subAudio: bgm1 volume 1 playing", screens[^7]);
         Assert.Contains("SEAudio: - volume 1 last menuSE2", screens[^6]);
         Assert.Contains("SEAudio: - volume 1 last se0", screens[^5]);

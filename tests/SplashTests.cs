@@ -7,7 +7,7 @@ public class SplashTests
     {
         string output = HostRun.Run("wait 8\nscreen\nwait 2\nscreen\n");
 
-        string[] screens = output.Split("== scene ");
+        string[] screens = HostRun.Screens(output);
         Assert.StartsWith("Splash", screens[1]);
         Assert.StartsWith("Start", screens[2]);
     }

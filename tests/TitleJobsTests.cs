@@ -26,16 +26,13 @@ public class TitleJobsTests
         return HostRun.SaveDirWith("{\"gameStates\":[{\"id\":0,\"value1\":1}],\"readDataOnDLC\":{\"language\":1,\"DLC1\":[" + string.Join(",", dlc1) + "]}}");
     }
 
-    private static string[] Screens(string output)
-    {
-        return output.Split("== scene ");
-    }
-
     [Fact]
     public void SplashGivesWayToTheTitleWithNewGameSelected()
     {
-        string screen = Screens(HostRun.Run(Title + "screen\n"))[1];
+        string[] screens = HostRun.Screens(HostRun.Run("wait 8\nscreen\nwait 2\nscreen\n"));
+        string screen = screens[2];
 
+        Assert.StartsWith("Splash", screens[1]);
         Assert.StartsWith("Start", screen);
         Assert.Contains("selected: Canvas/MainUI/TopButtonObj/Button1", screen);
         Assert.Contains("Button1/Text1: New Game", screen);
@@ -45,7 +42,7 @@ public class TitleJobsTests
     [Fact]
     public void NewGameFadesOutAndLoadsMain()
     {
-        string[] screens = Screens(HostRun.Run(Title + "A\nwait 1\nscreen\nwait 2\nscreen\n"));
+        string[] screens = HostRun.Screens(HostRun.Run(Title + "A\nwait 1\nscreen\nwait 2\nscreen\n"));
 
         Assert.Contains("anim Canvas/Staging: [FadeOut_Black]", screens[1]);
         Assert.StartsWith("Main", screens[2]);
@@ -56,7 +53,7 @@ public class TitleJobsTests
     {
         string save = HostRun.SaveDirWith("{\"readDataOnDLC\":{\"language\":1},\"saveSlots\":[{\"id\":1,\"useData\":true,\"titleText\":\"Chapter 2\",\"dateText\":\"2024/05/01\",\"lastGameSection\":1,\"lastGameChapter\":2,\"lastPlayerX\":3,\"lastPlayerY\":4,\"lastMapId\":109}]}");
 
-        string[] screens = Screens(HostRun.RunIn(save, Title + "Down\nA\nwait 1\nscreen\nA\nwait 3\nscreen\nDown\nA\nwait 3\nscreen\n"));
+        string[] screens = HostRun.Screens(HostRun.RunIn(save, Title + "Down\nA\nwait 1\nscreen\nA\nwait 3\nscreen\nDown\nA\nwait 3\nscreen\n"));
 
         Assert.Contains("LoadPanel/Slot0/Title: No Data", screens[1]);
         Assert.Contains("LoadPanel/Slot1/Title: Chapter 2", screens[1]);
@@ -86,7 +83,7 @@ public class TitleJobsTests
     {
         string save = HostRun.NewSaveDir();
 
-        string[] screens = Screens(HostRun.RunIn(save, Title + "Down\nDown\nA\nwait 2\nscreen\nB\nwait 1.5\nscreen\n"));
+        string[] screens = HostRun.Screens(HostRun.RunIn(save, Title + "Down\nDown\nA\nwait 2\nscreen\nB\nwait 1.5\nscreen\n"));
 
         Assert.Contains("ControllerGuide/GuideEN/Text: A: OK", screens[1]);
         Assert.DoesNotContain("ControllerGuide", screens[2]);
@@ -97,7 +94,7 @@ public class TitleJobsTests
     [Fact]
     public void CreditsOpenFromTheMenuAndCloseWithB()
     {
-        string[] screens = Screens(HostRun.Run(Title + "Down\nDown\nDown\nA\nwait 1\nDown\nDown\nA\nwait 0.5\nscreen\nB\nwait 0.5\nscreen\n"));
+        string[] screens = HostRun.Screens(HostRun.Run(Title + "Down\nDown\nDown\nA\nwait 1\nDown\nDown\nA\nwait 0.5\nscreen\nB\nwait 0.5\nscreen\n"));
 
         Assert.Contains("CreditPanel(Clone)/Viewport/Content/Element1: Credits", screens[1]);
         Assert.Contains("CreditPanel(Clone)/CloseButton/Text: B Close", screens[1]);
@@ -111,7 +108,7 @@ public class TitleJobsTests
         // Episode 1 unread (shown locked), 2 unread (hidden), 3 read.
         string output = HostRun.RunIn(ClearedSave(3), SideStories + "screen\nA\nwait 8\nA\nwait 1\nA\nwait 6\nscreen\n");
 
-        string[] screens = Screens(output);
+        string[] screens = HostRun.Screens(output);
         Assert.Contains("Content/Element1/LockPanel/Image/Text: Locked", screens[1]);
         Assert.Contains("Content/Element3/Read: Read", screens[1]);
         Assert.DoesNotContain("Element2", screens[1]);
@@ -129,7 +126,7 @@ public class TitleJobsTests
 
         string output = HostRun.RunIn(ClearedSave(), SideStories + "Down\nA\nwait 1\nRight\nwait 0.3\nRight\nwait 0.3\nLeft\nwait 0.3\nscreen\n" + turns + "screen\n", "--steam", "english");
 
-        string[] screens = Screens(output);
+        string[] screens = HostRun.Screens(output);
         Assert.Contains("Pages/Page2: Encyclopedia page 2 / 57", screens[1]);
         Assert.DoesNotContain("Pages/Page1:", screens[1]);
         Assert.Contains("Pages/Page57: Encyclopedia page 57 / 57", screens[2]);
@@ -171,7 +168,7 @@ public class TitleJobsTests
     {
         string output = HostRun.Run(Title + "L+R\nwait 0.5\nA\nwait 0.2\nscreen\nDown\nDown\nDown\nA\nwait 1\nA\nwait 3\nZR 0.2\n", "--debug");
 
-        string screen = Screens(output)[1];
+        string screen = HostRun.Screens(output)[1];
         Assert.StartsWith("Debug", screen);
         Assert.Contains("DebugCanvas/DebugText: ---------EventFlow--------\\n91 -109 3", screen);
         Assert.Contains("ゲームスピード加速1.1", output);
