@@ -184,4 +184,18 @@ public class MendTests
 
         Assert.Equal((int)(size * 0.8f), text.fontSize);
     }
+
+    [Fact]
+    public void TheTitleReachedFromAnEpisodeLeavesTheFocusToTheRestoredPanel()
+    {
+        InProcess.Reset();
+        CurrentState.SS = true;
+        StandIn.Build(TitleScenes.Start);
+
+        StandIn.RunFrame();
+
+        Assert.NotSame(StartManager.Instance.InitialButtonOnTopButton, EventSystem.current.currentSelectedGameObject);
+        Assert.Equal(StartManager.eUiStatus.OpenSideStoryPanel, StartManager.Instance.UiStatus);
+        Assert.False(CurrentState.SS);
+    }
 }
