@@ -74,12 +74,7 @@ public class ControllerManager : MonoBehaviour
 
 	public Sprite GetButtonSprite(B_KEY key)
 	{
-		int index = (int)key;
-		if (buttonSprites == null || index >= buttonSprites.Length)
-		{
-			return null;
-		}
-		return buttonSprites[index];
+		return buttonSprites[(int)key];
 	}
 
 	/// <summary>
