@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using UnityEngine;
 
@@ -40,26 +39,18 @@ public static class DataManager
 	}
 
 	/// <summary>
-	/// A missing or unreadable file gives a new save, whose language is the Steam client's or the
+	/// A missing file gives a new save, whose language is the Steam client's or the
 	/// system's.
 	/// </summary>
 	private static void Load()
 	{
 		loadedFrom = Application.persistentDataPath;
 		string path = Path.Combine(loadedFrom, FileName);
-		saveData = null;
 		if (File.Exists(path))
 		{
-			try
-			{
-				saveData = JsonUtility.FromJson<SaveData>(File.ReadAllText(path));
-			}
-			catch (Exception e)
-			{
-				Debug.LogWarning("savedata.json could not be read, starting a new save: " + e.Message);
-			}
+			saveData = JsonUtility.FromJson<SaveData>(File.ReadAllText(path));
 		}
-		if (saveData == null)
+		else
 		{
 			saveData = new SaveData();
 			saveData.readDataOnDLC.language = SteamLocalizeUtils.GetDefaultLanguage();

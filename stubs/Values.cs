@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine (core): plain replacement so the game's scripts run without Unity.
 // Value types and enums: vectors, colour, rect, layer names, languages, text anchors.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -25,11 +24,6 @@ namespace UnityEngine
         {
             get { return x * x + y * y; }
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", x, y);
-        }
     }
 
     public struct Vector3
@@ -48,11 +42,6 @@ namespace UnityEngine
         public static Vector3 zero
         {
             get { return new Vector3(0f, 0f, 0f); }
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z);
         }
     }
 
@@ -88,11 +77,6 @@ namespace UnityEngine
         public static Color gray
         {
             get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", r, g, b, a);
         }
     }
 
