@@ -1,11 +1,11 @@
 using System;
 
 /// <summary>
-/// One map's title, shown on screen and in save slot titles.
+/// One map's title (a localize id), shown on screen and in save slot titles.
 /// </summary>
 [Serializable]
 public class MapData
 {
     public int mapId;
-    public string mapTitle;
+    public double localizeId;
 }

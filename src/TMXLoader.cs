@@ -15,7 +15,7 @@ public class TMXLoader
     private List<Layer2D> layers = new List<Layer2D>();
 
     /// <summary>
-    /// Loads the text asset key through Addressables; every layer gets the title of map mapId.
+    /// Loads the text asset key through Addressables; every layer gets the title of map mapId in the saved language.
     /// </summary>
     public IEnumerator Load(string key, int mapId)
     {
@@ -25,7 +25,7 @@ public class TMXLoader
         XmlDocument document = new XmlDocument();
         document.LoadXml(handle.Result.text);
         Addressables.Release(handle);
-        string mapTitle = Res.Master.mapData.Find(mapId).mapTitle;
+        string mapTitle = NonDestoryManager.Instance.localize_text.GetParam(Res.Master.mapData.Find(mapId).localizeId).GetText(DataManager.sv.readDataOnDLC.language);
 
         foreach (XmlElement layerElement in document.DocumentElement.SelectNodes("layer"))
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -145,11 +146,15 @@ public class DataTests
         {
             TMXLoader loader = new TMXLoader();
             InProcess.Run(loader.Load(map.mapId.ToString(), map.mapId));
-            Assert.Equal(map.mapTitle, loader.GetLayer(0).MapTitle);
+            Assert.NotEmpty(loader.GetLayer(0).MapTitle);
+        }
+        foreach (LocalizeParam text in NonDestoryManager.Instance.localize_text.rows)
+        {
+            Assert.All((Language[])Enum.GetValues(typeof(Language)), language => Assert.NotEmpty(text.GetText(language)));
         }
         EventManager events = new GameObject("EventManager").AddComponent<EventManager>();
         SaveData sv = DataManager.sv;
-        foreach (Language language in new[] { Language.JP, Language.EN, Language.CH })
+        foreach (Language language in (Language[])Enum.GetValues(typeof(Language)))
         {
             foreach (EventFlow row in master.eventFlow.rows)
             {

@@ -49,7 +49,7 @@ public class MainJobsTests
         string screen = HostRun.Screens(output).Last();
         Assert.Contains("player: tile 6,4 facing 0 sprite look3_RU", screen);
         Assert.Contains("object 1001 chr_a: tile 3,5 facing 2", screen);
-        Assert.Contains("text Canvas/CurrentMapText: 駅のホール", screen);
+        Assert.Contains("text Canvas/CurrentMapText: Station Hall", screen);
         Assert.Matches("audio SoundManager[^\\n]*: bgm5 volume 1 playing", screen);
     }
 
@@ -72,10 +72,10 @@ public class MainJobsTests
         string[] screens = HostRun.Screens(output);
         Assert.Contains("anim Canvas/StagingPanel: [MapMove]", screens[^3]);
         Assert.Contains("player: tile 1,5 facing 2", screens[^2]);
-        Assert.Contains("map: 駅のホーム", screens[^2]);
-        Assert.Contains("map: 駅のホール", screens[^1]);
+        Assert.Contains("map: Station Platform", screens[^2]);
+        Assert.Contains("map: Station Hall", screens[^1]);
         Assert.Contains("MonologuePanel/Text: The station hall.", screens[^1]);
-        Assert.Contains("\"id\":7,\"useData\":true,\"titleText\":\"Ch.1　駅のホーム\"", HostRun.SaveFile(dir));
+        Assert.Contains("\"id\":7,\"useData\":true,\"titleText\":\"Ch.1　Station Platform\"", HostRun.SaveFile(dir));
     }
 
     [Fact]
@@ -87,7 +87,7 @@ public class MainJobsTests
         Assert.Contains("anim Canvas/SelectFloorPanel: 1_4Open", screens[^3]);
         Assert.Contains("selected: Canvas/SelectFloorPanel/Floors/Floor1", screens[^3]);
         Assert.DoesNotContain("1_4Open", screens[^2]);
-        Assert.Contains("map: 駅のホーム", screens[^1]);
+        Assert.Contains("map: Station Platform", screens[^1]);
         Assert.Contains("player: tile 5,1", screens[^1]);
     }
 
@@ -134,7 +134,7 @@ public class MainJobsTests
         string[] screens = HostRun.Screens(output);
         Assert.Contains("anim Canvas/CheckPanel: openCheckPanel", screens[^4]);
         Assert.Contains("text Canvas/CheckPanel/Window/Text: Save to this slot?", screens[^4]);
-        Assert.Contains("SaveDataPanel/Slot0/Title: Ch.1　駅のホール", screens[^3]);
+        Assert.Contains("SaveDataPanel/Slot0/Title: Ch.1　Station Hall", screens[^3]);
         Assert.Matches("SaveDataPanel/Slot0/Date: \\d{4}/\\d\\d/\\d\\d \\d\\d:\\d\\d", screens[^3]);
         Assert.Contains("selected: Canvas/UIOpenPanel/SaveDataPanel/Slot7", screens[^2]);
         Assert.DoesNotContain("openCheckPanel", screens[^2]);
@@ -152,7 +152,7 @@ public class MainJobsTests
         string[] screens = HostRun.Screens(accept);
         Assert.Contains("text Canvas/CheckPanel/Window/Text: A good place to stop. Save your game?", screens[^3]);
         Assert.Contains("anim Canvas/LogoImage_mini: view", screens[^3]);
-        Assert.Matches("\"id\":7,\"useData\":true,\"titleText\":\"Ch.2　駅のホール\"[^}]*\"isInterlude\":true", HostRun.SaveFile(dir));
+        Assert.Matches("\"id\":7,\"useData\":true,\"titleText\":\"Ch.2　Station Hall\"[^}]*\"isInterlude\":true", HostRun.SaveFile(dir));
         Assert.Contains("anim Canvas/UIOpenPanel: titleCall", screens[^2]);
         Assert.Contains("selected: Canvas/UIOpenPanel/SaveDataPanel/Slot0", screens[^2]);
         Assert.Contains("NormalPanel/Text: \"The platform", screens[^1]);

@@ -82,13 +82,14 @@ public class TMXLoaderTests
         Addressables.Register("tmx-test", new TextAsset(
             "<map width=\"3\" height=\"2\"><layer name=\"a\" width=\"3\" height=\"2\"><data encoding=\"csv\">\n1,0,101,\n2,999,1\n</data></layer></map>"));
         TMXLoader loader = new TMXLoader();
+        DataManager.sv.readDataOnDLC.language = Language.DE;
 
         InProcess.Run(loader.Load("tmx-test", 110));
         Layer2D layer = loader.GetLayer(0);
 
         Assert.Equal((3, 2), (layer.Width, layer.Height));
         Assert.Equal(new[] { 1, 0, 101, 2, 999, 1 }, new[] { layer.Get(0, 0), layer.Get(1, 0), layer.Get(2, 0), layer.Get(0, 1), layer.Get(1, 1), layer.Get(2, 1) });
-        Assert.Equal(Res.Master.mapData.Find(110).mapTitle, layer.MapTitle);
+        Assert.Equal("Bahnsteig", layer.MapTitle);
         Assert.Equal(-1, layer.Get(3, 0));
         Assert.Equal(-1, layer.Get(0, -1));
         layer.Set(5, 5, 7);
