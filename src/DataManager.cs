@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Owns the save data: read from persistentDataPath/savedata.json on first use and written back by
-/// Save.
+/// Save, and when the application quits.
 /// </summary>
 public static class DataManager
 {
@@ -13,6 +13,12 @@ public static class DataManager
 
 	// The folder saveData was read from; a different persistentDataPath reads again.
 	private static string loadedFrom;
+
+	// What the game changed in memory (the picked language among it) is written when it quits.
+	static DataManager()
+	{
+		Application.quitting += Save;
+	}
 
 	public static SaveData sv
 	{

@@ -39,6 +39,12 @@ namespace UnityEngine
         /// <summary>Stand-in only: set by Application.Quit; the host ends its loop on it.</summary>
         public static bool QuitRequested { get; set; }
 
+        /// <summary>Stand-in only: the application ends: raises Application.quitting.</summary>
+        public static void End()
+        {
+            Application.RaiseQuitting();
+        }
+
         /// <summary>Stand-in only: the name of the last loaded scene.</summary>
         public static string ActiveScene { get; internal set; } = "";
 

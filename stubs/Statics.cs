@@ -94,6 +94,14 @@ namespace UnityEngine
         {
             StandIn.QuitRequested = true;
         }
+
+        /// <summary>Raised once when the host ends (StandIn.End), by Quit or the end of its input.</summary>
+        public static event Action quitting;
+
+        internal static void RaiseQuitting()
+        {
+            quitting?.Invoke();
+        }
     }
 
     public static class Mathf

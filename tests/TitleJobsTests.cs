@@ -66,8 +66,15 @@ public class TitleJobsTests
     [Fact]
     public void LanguageComesFromTheMenuTheBuildTheSteamClientOrTheSystem()
     {
-        // Menu → Language → 简体中文 (JP, EN, CH): the title reloads in Chinese.
-        Assert.Contains("Button1/Text1: 新游戏", HostRun.Run(MenuLanguagePanel + "Down\nDown\nA\nwait 4\nscreen\n"));
+        // Menu → Language → 简体中文 (JP, EN, CH): the title reloads in Chinese, and so does the next start.
+        string save = HostRun.NewSaveDir();
+        Assert.Contains("Button1/Text1: 新游戏", HostRun.RunIn(save, MenuLanguagePanel + "Down\nDown\nA\nwait 4\nscreen\n"));
+        Assert.Contains("Button1/Text1: 新游戏", HostRun.RunIn(save, Title + "screen\n"));
+
+        // A German system: a new game runs its opening, map title and monologue, in German.
+        string german = HostRun.Run(Title + "A\nwait 7\nscreen\n", "--language", "German");
+        Assert.Contains("map: Bahnhofshalle", german);
+        Assert.Contains("MonologuePanel/Text: Die Bahnhofshalle.", german);
 
         string japaneseAndEnglish = HostRun.Run(MenuLanguagePanel + "screen\n", "--pub", "JP_EN");
         Assert.Contains("LanguagePanel/EN/ENLabel: English", japaneseAndEnglish);
