@@ -193,14 +193,13 @@ public static class Boot
     }
 
     /// <summary>What every scene holds for input: the EventSystem with IgnoreMouseInputModule
-    /// (submit A, cancel B, MoveH, MoveV) and CustomInput, and the ControllerManager.</summary>
+    /// (submit A, MoveH, MoveV) and CustomInput, and the ControllerManager.</summary>
     public static ControllerManager Input()
     {
         GameObject eventSystem = new GameObject("EventSystem");
         eventSystem.AddComponent<UnityEngine.EventSystems.EventSystem>();
         UnityEngine.EventSystems.StandaloneInputModule module = (UnityEngine.EventSystems.StandaloneInputModule)eventSystem.AddComponent(typeof(CustomInput).Assembly.GetType("IgnoreMouseInputModule"));
         module.submitButton = "A";
-        module.cancelButton = "B";
         module.horizontalAxis = "MoveH";
         module.verticalAxis = "MoveV";
         CustomInput input = eventSystem.AddComponent<CustomInput>();

@@ -33,10 +33,6 @@ namespace UnityEngine.AddressableAssets
 
         public static void Release<TObject>(AsyncOperationHandle<TObject> handle)
         {
-            if (handle.load != null)
-            {
-                handle.load.released = true;
-            }
         }
 
         internal static bool Lookup(string key, out Object asset)
@@ -74,7 +70,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         private readonly List<Action<AsyncOperationHandle<TObject>>> completed = new List<Action<AsyncOperationHandle<TObject>>>();
         internal TObject result;
         internal AsyncOperationStatus status;
-        internal bool released;
 
         internal Load(string key)
         {

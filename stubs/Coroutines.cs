@@ -208,16 +208,6 @@ namespace UnityEngine
 
         public bool allowSceneActivation { get; set; } = true;
 
-        public bool isDone
-        {
-            get { return done; }
-        }
-
-        public float progress
-        {
-            get { return done ? 1f : (allowSceneActivation ? 0f : 0.9f); }
-        }
-
         bool IStandInWait.IsFinished
         {
             get { return done; }

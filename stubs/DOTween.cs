@@ -173,20 +173,12 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = new Vector3();
             return DOTween.Add(new Tweener(duration, target,
                 () => start = target.localPosition,
-                t =>
-                {
-                    Vector3 p = new Vector3(start.x + (endValue.x - start.x) * t, start.y + (endValue.y - start.y) * t, start.z + (endValue.z - start.z) * t);
-                    if (snapping)
-                    {
-                        p = new Vector3((float)Math.Round(p.x), (float)Math.Round(p.y), (float)Math.Round(p.z));
-                    }
-                    target.localPosition = p;
-                }));
+                t => target.localPosition = new Vector3(start.x + (endValue.x - start.x) * t, start.y + (endValue.y - start.y) * t, start.z + (endValue.z - start.z) * t)));
         }
     }
 

@@ -120,8 +120,6 @@ namespace UnityEngine.EventSystems
 
         public string submitButton { get; set; } = "Submit";
 
-        public string cancelButton { get; set; } = "Cancel";
-
         protected bool SendUpdateEventToSelectedObject()
         {
             return false;

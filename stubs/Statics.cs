@@ -23,11 +23,6 @@ namespace UnityEngine
             get { return Engine.deltaTime; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)Engine.unscaledTime; }
-        }
-
         public static float timeScale
         {
             get { return Engine.timeScale; }
@@ -126,13 +121,13 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace
         };
 
-        public static string ToJson(object obj, bool prettyPrint = false)
+        public static string ToJson(object obj)
         {
             if (obj == null)
             {
                 return "";
             }
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
+            return JsonConvert.SerializeObject(obj, Formatting.None, settings);
         }
 
         public static T FromJson<T>(string json)

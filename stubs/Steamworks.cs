@@ -9,12 +9,6 @@ namespace Steamworks
     {
         private static readonly List<string> achieved = new List<string>();
 
-        /// <summary>Stand-in only: the achievements set in this session, in order.</summary>
-        public static IEnumerable<string> Achieved
-        {
-            get { return achieved.ToArray(); }
-        }
-
         public static bool GetAchievement(string pchName, out bool pbAchieved)
         {
             pbAchieved = achieved.Contains(pchName);

@@ -136,32 +136,11 @@ namespace UnityEngine
 
         public int GetSiblingIndex()
         {
-            if (!(parentRef is null))
-            {
-                return parentRef.children.IndexOf(this);
-            }
-            int index = 0;
-            foreach (GameObject go in Engine.SceneObjects())
-            {
-                if (go.transformRef == this)
-                {
-                    return index;
-                }
-                if (go.transformRef.parentRef is null)
-                {
-                    index++;
-                }
-            }
-            return 0;
+            return parentRef.children.IndexOf(this);
         }
 
-        // Only children are reordered; root objects keep their creation order.
         public void SetSiblingIndex(int index)
         {
-            if (parentRef is null)
-            {
-                return;
-            }
             List<Transform> siblings = parentRef.children;
             siblings.Remove(this);
             if (index < 0)

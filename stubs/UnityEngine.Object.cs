@@ -161,16 +161,6 @@ namespace UnityEngine
             {
                 sourceRoot = component.gameObject;
             }
-            if (sourceRoot is null)
-            {
-                // A plain asset (ScriptableObject, Sprite...): a field-by-field copy.
-                Object copy = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-                CopyFields(original, copy, map);
-                copy.destroyed = false;
-                copy.name = original.name + "(Clone)";
-                return (T)copy;
-            }
-
             List<GameObject> sources = new List<GameObject>();
             Collect(sourceRoot, sources);
             List<GameObject> clones = new List<GameObject>();
