@@ -24,6 +24,7 @@ public static class Boot
         {
             StandIn.PersistentDataPath = options.saveDir;
         }
+        Directory.CreateDirectory(StandIn.PersistentDataPath);
         SteamManager.HostLanguage = options.steamLanguage;
 
         StandIn.Build(() =>

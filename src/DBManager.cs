@@ -48,10 +48,8 @@ public class DBManager : SingletonMonoBehaviour<DBManager>
 
 	private void RefreshCurrentGameState()
 	{
-		GameState gameClear = FindGameState(GameClearState);
-		GameState firstTimeStart = FindGameState(FirstTimeStartState);
-		CurrentState.GameClear = gameClear != null && gameClear.value1 == 1;
-		CurrentState.FirstTimeStart = firstTimeStart != null && firstTimeStart.value1 == 1;
+		CurrentState.GameClear = FindGameState(GameClearState).value1 == 1;
+		CurrentState.FirstTimeStart = FindGameState(FirstTimeStartState).value1 == 1;
 	}
 
 	// ---------- Save slots ---------- //
@@ -73,15 +71,7 @@ public class DBManager : SingletonMonoBehaviour<DBManager>
 	public void WriteSaveSlotData(SaveSlot slot)
 	{
 		SaveData sv = DataManager.sv;
-		int index = sv.saveSlots.FindIndex(s => s.id == slot.id);
-		if (index >= 0)
-		{
-			sv.saveSlots[index] = slot;
-		}
-		else
-		{
-			sv.saveSlots.Add(slot);
-		}
+		sv.saveSlots[sv.saveSlots.FindIndex(s => s.id == slot.id)] = slot;
 
 		sv.slotEvents.RemoveAll(e => e.slotId == slot.id);
 		foreach (CurrentEvent currentEvent in sv.currentEvents)
@@ -260,8 +250,8 @@ public class DBManager : SingletonMonoBehaviour<DBManager>
 		{
 			case 0: em.AddTalkEvent(id, i, command, mainText); break;
 			case 1: em.AddProceedEvent(id, i, int.Parse(mainText), command == "1"); break;
-			case 2: em.AddMoveEvent(id, i, mainText, ParseOrZero(command)); break;
-			case 3: em.AddMoveEvent(id, i, mainText, ParseOrZero(command), relative: true); break;
+			case 2: em.AddMoveEvent(id, i, mainText, int.Parse(command)); break;
+			case 3: em.AddMoveEvent(id, i, mainText, int.Parse(command), relative: true); break;
 			case 4: em.AddSceneEffectEvent(id, i, mainText); break;
 			case 5: em.AddMapMoveAndSceneEffectEvent(id, i, mainText); break;
 			case 6: em.AddChangePlayerImageEvent(id, i, mainText); break;
@@ -288,11 +278,6 @@ public class DBManager : SingletonMonoBehaviour<DBManager>
 			case 27: em.AddViewDateTextEvent(id, i, mainText); break;
 			case 28: em.AddChangeMapTitleTextEvent(id, i, mainText); break;
 		}
-	}
-
-	private static int ParseOrZero(string text)
-	{
-		return string.IsNullOrWhiteSpace(text) ? 0 : int.Parse(text);
 	}
 
 	// ---------- Map move ---------- //

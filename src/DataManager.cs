@@ -34,7 +34,6 @@ public static class DataManager
 	public static void Save()
 	{
 		SaveData data = sv;
-		Directory.CreateDirectory(loadedFrom);
 		File.WriteAllText(Path.Combine(loadedFrom, FileName), JsonUtility.ToJson(data));
 	}
 

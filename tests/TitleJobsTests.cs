@@ -23,7 +23,7 @@ public class TitleJobsTests
         {
             dlc1[episode] = 2;
         }
-        return HostRun.SaveDirWith("{\"gameStates\":[{\"id\":0,\"value1\":1}],\"readDataOnDLC\":{\"language\":1,\"DLC1\":[" + string.Join(",", dlc1) + "]}}");
+        return HostRun.SaveDirWith("{\"gameStates\":[{\"id\":0,\"value1\":1},{\"id\":3,\"value1\":0}],\"readDataOnDLC\":{\"language\":1,\"DLC1\":[" + string.Join(",", dlc1) + "]}}");
     }
 
     [Fact]
