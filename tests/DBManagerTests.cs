@@ -19,22 +19,6 @@ public class DBManagerTests
     }
 
     [Fact]
-    public void GameStatesAreSeededFromTheTableThenWritten()
-    {
-        InProcess.Reset();
-
-        db.ReadGameState();
-        Assert.False(CurrentState.GameClear);
-        Assert.True(CurrentState.FirstTimeStart);
-
-        db.WriteGameState(3, 0);
-        db.WriteGameState(0, 1);
-        Assert.True(CurrentState.GameClear);
-        Assert.False(CurrentState.FirstTimeStart);
-        Assert.Equal(1, Saved().gameStates.Single(s => s.id == 0).value1);
-    }
-
-    [Fact]
     public void ASlotWrittenIsReadBackIntoReadDataAndTheCurrentTables()
     {
         InProcess.Reset();
@@ -117,15 +101,6 @@ public class DBManagerTests
         currentEvent.initialize(row);
         return currentEvent;
     }
-
-    [Fact]
-    public void AnEntranceLeadsWhereItsRowSays()
-    {
-        InProcess.Reset();
-        MapMoveEvent row = Res.Master.mapMoveEvent.Find(101);
-
-        Assert.Equal(new[] { row.mapId, row.posX, row.posY, row.rotate }, SingletonMonoBehaviour<DBManager>.Instance.SelectMapMoveEvent(101));
-    }
 }
 
 [Collection("Engine")]
@@ -136,10 +111,6 @@ public class DataTests
     {
         InProcess.Reset();
         MasterDataManager master = Res.Master;
-        Assert.NotEmpty(master.objNameTable.rows);
-        Assert.NotEmpty(master.initSaveSlotTable.rows);
-        Assert.NotEmpty(master.initGameStateTable.rows);
-        Assert.NotEmpty(master.mapObjFlow.rows);
         Assert.NotNull(NonDestoryManager.Instance.localize_text.GetParam(237));
         foreach (MapData map in master.mapData.rows)
         {

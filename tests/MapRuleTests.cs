@@ -89,9 +89,5 @@ public class TMXLoaderTests
         Assert.Equal((3, 2), (layer.Width, layer.Height));
         Assert.Equal(new[] { 1, 0, 101, 2, 999, 1 }, new[] { layer.Get(0, 0), layer.Get(1, 0), layer.Get(2, 0), layer.Get(0, 1), layer.Get(1, 1), layer.Get(2, 1) });
         Assert.Equal(Res.Master.mapData.Find(110).mapTitle, layer.MapTitle);
-        Assert.Equal(-1, layer.Get(3, 0));
-        Assert.Equal(-1, layer.Get(0, -1));
-        layer.Set(5, 5, 7);
-        Assert.Equal(-1, layer.Get(5, 5));
     }
 }

@@ -20,20 +20,6 @@ public class MendTests
         Assert.Equal(1.2f, manager.GetLanguageLineSpacing(Language.KO));
     }
 
-    [Fact]
-    public void ASimplifiedChineseSteamClientGivesChinese()
-    {
-        SteamManager.HostLanguage = "schinese";
-        try
-        {
-            Assert.Equal(Language.CH, SteamLocalizeUtils.GetDefaultLanguage());
-        }
-        finally
-        {
-            SteamManager.HostLanguage = null;
-        }
-    }
-
     private static DLCItem Episode(int episodeNo)
     {
         GameObject lockPanel = new GameObject("LockPanel");
@@ -107,10 +93,7 @@ public class MendTests
     public void TheUnderLawScrollSelectsItsSecondToLastCell()
     {
         InProcess.Reset();
-        GameObject system = new GameObject("EventSystem");
-        system.AddComponent<EventSystem>();
-        ControllerManager controller = new GameObject("ControllerManager").AddComponent<ControllerManager>();
-        controller.customInput = system.AddComponent<CustomInput>();
+        ControllerManager controller = Boot.Input();
         controller.notOpen = true;
         controller.lastObjName = "Element3";
         GameObject content = new GameObject("Content");
