@@ -35,15 +35,23 @@ public class AStar
             parent[i] = -1;
         }
 
-        // Priority (f, h, sequence): lowest f first, then nearest the goal, then first queued.
-        PriorityQueue<int, (int, int, int)> open = new PriorityQueue<int, (int, int, int)>();
-        int sequence = 0;
+        // Open cells in queued order: lowest f first, then nearest the goal, then first queued.
+        List<OpenCell> open = new List<OpenCell>();
         cost[startIndex] = 0;
-        open.Enqueue(startIndex, (Heuristic(start.x, start.y, goal), Heuristic(start.x, start.y, goal), sequence++));
+        open.Add(new OpenCell { index = startIndex, f = Heuristic(start.x, start.y, goal), h = Heuristic(start.x, start.y, goal) });
 
         while (open.Count > 0)
         {
-            int current = open.Dequeue();
+            int best = 0;
+            for (int i = 1; i < open.Count; i++)
+            {
+                if (open[i].f < open[best].f || (open[i].f == open[best].f && open[i].h < open[best].h))
+                {
+                    best = i;
+                }
+            }
+            int current = open[best].index;
+            open.RemoveAt(best);
             if (closed[current])
             {
                 continue;
@@ -80,11 +88,18 @@ public class AStar
                     cost[next] = nextCost;
                     parent[next] = current;
                     int h = Heuristic(nx, ny, goal);
-                    open.Enqueue(next, (nextCost + h, h, sequence++));
+                    open.Add(new OpenCell { index = next, f = nextCost + h, h = h });
                 }
             }
         }
         return path;
+    }
+
+    private class OpenCell
+    {
+        public int index;
+        public int f;
+        public int h;
     }
 
     private static bool IsInside(Layer2D layer, Point2 point)
