@@ -5,9 +5,10 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Prints the screen as text: the scene, the selected object, every active Text, the Animators'
-/// true bools and last trigger, the AudioSources, the player's tile, facing and sprite, the map
-/// objects' tiles and facings, the map title.
+/// Prints the screen as text: the scene, the selected object, every active Text, every active
+/// Image in mid-fade (alpha above 0 and below 1), the Animators' true bools and last trigger, the
+/// AudioSources, the player's tile, facing and sprite, the map objects' tiles and facings, the map
+/// title.
 /// </summary>
 public static class ScreenText
 {
@@ -29,6 +30,11 @@ public static class ScreenText
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
             {
                 sb.AppendLine("text " + PathOf(go) + ": " + text.text.Replace("\n", "\\n"));
+            }
+            Image image = go.GetComponent<Image>();
+            if (image != null && image.enabled && image.color.a > 0f && image.color.a < 1f)
+            {
+                sb.AppendLine("image " + PathOf(go) + " alpha " + image.color.a.ToString("0.##"));
             }
             Animator animator = go.GetComponent<Animator>();
             if (animator != null)

@@ -33,6 +33,7 @@ public class TitleJobsTests
         string screen = screens[2];
 
         Assert.StartsWith("Splash", screens[1]);
+        Assert.Matches("image SplashCanvas/Room6Logo alpha 0\\.\\d+\n", screens[1]);
         Assert.StartsWith("Start", screen);
         Assert.Contains("selected: Canvas/MainUI/TopButtonObj/Button1", screen);
         Assert.Contains("Button1/Text1: New Game", screen);
