@@ -227,6 +227,8 @@ public static class MainScene
                 util.InitialButtonGameObjectOnSelectFloor = button.gameObject;
             }
         }
+        // 1_4Open's layout holds floors 1 to 4; the others hold a fifth.
+        Show(util.SelectFloorPanel, floors.transform.Find("Floor5").gameObject, "1_4_5Open", "1_4_B1Open", "1_4_6_B1Open", "FullOpen");
         util.OverallFadeOutImage = Make.Anim("OverallFadeOut", canvas);
     }
 

@@ -86,6 +86,8 @@ public class MainJobsTests
         string[] screens = HostRun.Screens(output);
         Assert.Contains("anim Canvas/SelectFloorPanel: 1_4Open", screens[^3]);
         Assert.Contains("selected: Canvas/SelectFloorPanel/Floors/Floor1", screens[^3]);
+        Assert.Contains("Floors/Floor4/Floor4Label: 4F", screens[^3]);
+        Assert.DoesNotContain("Floor5", screens[^3]);
         Assert.DoesNotContain("1_4Open", screens[^2]);
         Assert.Contains("map: 駅のホーム", screens[^1]);
         Assert.Contains("player: tile 5,1", screens[^1]);
