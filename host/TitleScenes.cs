@@ -42,19 +42,19 @@ public static class TitleScenes
         start.stagingObj = Make.Anim("Staging", canvas);
         Make.Text("ChCounsel", mainUI, "抵制不良游戏，拒绝盗版游戏。注意自我保护，谨防受骗上当。适度游戏益脑，沉迷游戏伤身。合理安排时间，享受健康生活。", false);
 
-        // Top buttons: New Game, Continue, Side Stories (after a clear), Controls; Menu and Quit.
+        // Top buttons: New Game, Side Stories (after a clear), Continue; Menu and Quit. Continue,
+        // always shown, ends the top row: Down from it goes to Menu.
         start.TopButtonGroup = Make.Group("TopButtonObj", mainUI);
         GameObject top = start.TopButtonGroup.gameObject;
         Button newGame = TitleButton("Button1", top, start.PushStartGame, "Text1", "New Game");
-        Button load = TitleButton("Button2", top, start.PushOpenLoadPanel, "Text2", "Continue");
         Button sideStory = Make.Button("SideStoryButton", top, start.PushOpenSideStoryPanel, "Side Stories");
         sideStory.gameObject.SetActive(false);
-        Button controls = Make.Button("ControlsButton", top, start.PushOpenControllerGuide, "Controls");
+        Button load = TitleButton("Button2", top, start.PushOpenLoadPanel, "Text2", "Continue");
         Button menu = TitleButton("Button4", Make.Obj("TopButtonObj2", mainUI), null, "Text4", "Menu");
         Make.Image("Image", menu.gameObject);
         Button quit = Make.Button("QuitButton", menu.transform.parent.gameObject, start.PushQuitButton, "Quit");
-        controls.navigation = new Navigation { selectOnDown = menu };
-        menu.navigation = new Navigation { selectOnUp = controls };
+        load.navigation = new Navigation { selectOnDown = menu };
+        menu.navigation = new Navigation { selectOnUp = load };
         start.InitialButtonOnTopButton = newGame.gameObject;
         start.SideStoryObj = sideStory.gameObject;
         start.SideStoryButton = sideStory.gameObject;
@@ -100,7 +100,7 @@ public static class TitleScenes
         start.InitialButtonOnLanguagePanel = languagePanel.transform.Find("JP").gameObject;
 
         GameObject guide = ControllerGuide(mainUI);
-        GameObject sidePanel = SideStoryPanel(start, mainUI, new List<Button> { newGame, load, sideStory, controls, menu, quit });
+        GameObject sidePanel = SideStoryPanel(start, mainUI, new List<Button> { newGame, sideStory, load, menu, quit });
         GameObject encyclopedia = Encyclopedia(mainUI);
         GameObject musicPanel = MusicPanel(start, mainUI);
         start.CreditPanelPref = Boot.CreditPanelPrefab();
@@ -111,6 +111,7 @@ public static class TitleScenes
         ShowWhile(mainUI, "OpenSideStoryPanel", sidePanel);
         ShowWhile(mainUI, "OpenEncyclopedia", encyclopedia);
         ShowWhile(mainUI, "OpenSoundMode", musicPanel);
+        mainUI.AddComponent<TitleIntro>().start = start;
     }
 
     /// <summary>The panel shows while MainUI's Animator bool is true, as its animation clip does.</summary>
@@ -252,6 +253,24 @@ public static class TitleScenes
         click.onClick.AddListener(() => test.onClickButton(click.gameObject));
         Make.Button("Delete", buttons, test.ondelhoge, "Delete");
         Make.Button("Title", buttons, test.onStartMove, "Back to title");
+    }
+}
+
+/// <summary>
+/// Plays the part of the title's intro: once the title is up (its first frame, after
+/// StartManager.Start has read the save), on the first start it opens the controller guide.
+/// </summary>
+public class TitleIntro : MonoBehaviour
+{
+    public StartManager start;
+
+    private void Update()
+    {
+        if (CurrentState.FirstTimeStart)
+        {
+            start.PushOpenControllerGuide();
+        }
+        enabled = false;
     }
 }
 

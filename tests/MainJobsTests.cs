@@ -10,8 +10,9 @@ using Xunit;
 /// </summary>
 public class MainJobsTests
 {
-    // Title → new game; the entry event (fade in, BGM 1, monologue) read and closed: idle on (5,5).
-    private const string NewGame = "wait 10\nA\nwait 7\nA\nwait 0.5\nA\nwait 0.5\n";
+    // Title (the first start's controller guide closed) → new game; the entry event (fade in,
+    // BGM 1, monologue) read and closed: idle on (5,5).
+    private const string NewGame = "wait 11\nB\nwait 1.5\nA\nwait 7\nA\nwait 0.5\nA\nwait 0.5\n";
 
     // Touching Mira and reading her section-0 event through (talk, move, effects): section 1.
     private static readonly string MiraEvent = Walk("Left Left") + "wait 2\nA\nwait 2\nA\nwait 2\nA\nwait 3\nA\nwait 6\n";
@@ -180,7 +181,7 @@ public class MainJobsTests
     public void InASideStoryTheMenuKeyOffersToReturnToTheTitle()
     {
         string dir = HostRun.SaveDirWith("{\"readDataOnDLC\":{\"language\":1},\"gameStates\":[{\"id\":0,\"value1\":1}]}");
-        string output = HostRun.RunIn(dir, "wait 10\nDown\nDown\nA\nwait 2\nA\nwait 8\nPlus\nwait 1\nscreen\nA\nwait 4\nscreen\n");
+        string output = HostRun.RunIn(dir, "wait 10\nDown\nA\nwait 2\nA\nwait 8\nPlus\nwait 1\nscreen\nA\nwait 4\nscreen\n");
 
         string[] screens = HostRun.Screens(output);
         Assert.Contains("NormalPanel/Text: \"This is a little extra story after the main one.\"", screens[^2]);

@@ -7,13 +7,14 @@ using Xunit;
 /// </summary>
 public class TitleJobsTests
 {
-    // The splash takes about 9.3 s before the title loads.
-    private const string Title = "wait 10\n";
+    // The splash takes about 9.3 s before the title loads; on a first start the controller guide
+    // opens by itself 1.5 s later, and B closes it.
+    private const string Title = "wait 11\nB\nwait 1.5\n";
 
-    // Title → Down to Side Stories (shown after a clear) → open; the panel is usable after 2 s.
-    private const string SideStories = Title + "Down\nDown\nA\nwait 3\n";
+    // A cleared save's title (no first start) → Down to Side Stories → open; usable after 2 s.
+    private const string SideStories = "wait 10\nDown\nA\nwait 3\n";
 
-    private const string MenuLanguagePanel = Title + "Down\nDown\nDown\nA\nwait 1\nA\nwait 1\n";
+    private const string MenuLanguagePanel = Title + "Down\nDown\nA\nwait 1\nA\nwait 1\n";
 
     /// <summary>A cleared game (game state 0 = 1) whose side-story episodes `read` are read.</summary>
     private static string ClearedSave(params int[] read)
@@ -80,22 +81,27 @@ public class TitleJobsTests
     }
 
     [Fact]
-    public void ControllerGuideOpensAndItsFirstCloseWithBRecordsTheFirstStart()
+    public void ControllerGuideOpensByItselfOnTheFirstStartAndLaterFromTheMenu()
     {
         string save = HostRun.NewSaveDir();
 
-        string[] screens = HostRun.Screens(HostRun.RunIn(save, Title + "Down\nDown\nA\nwait 2\nscreen\nB\nwait 1.5\nscreen\n"));
-
-        Assert.Contains("ControllerGuide/GuideEN/Text: A: OK", screens[1]);
-        Assert.DoesNotContain("ControllerGuide", screens[2]);
-        Assert.Contains("selected: Canvas/MainUI/TopButtonObj/Button1", screens[2]);
+        string[] first = HostRun.Screens(HostRun.RunIn(save, "wait 11\nscreen\nB\nwait 1.5\nscreen\n"));
+        Assert.Contains("ControllerGuide/GuideEN/Text: A: OK", first[1]);
+        Assert.DoesNotContain("ControllerGuide", first[2]);
+        Assert.Contains("selected: Canvas/MainUI/TopButtonObj/Button1", first[2]);
         Assert.Contains("\"id\":3,\"title\":\"FirstTimeStart\",\"value1\":0", HostRun.SaveFile(save));
+
+        string[] next = HostRun.Screens(HostRun.RunIn(save, "wait 10\nDown\nDown\nA\nwait 1\nDown\nA\nwait 1\nscreen\nB\nwait 1.5\nscreen\n"));
+        Assert.Contains("ControllerGuide/GuideEN/Text: A: OK", next[1]);
+        Assert.DoesNotContain("ControllerGuide", next[2]);
+        Assert.Contains("anim Canvas/MainUI: openMenuPanel\n", next[2]);
+        Assert.Contains("selected: Canvas/MainUI/MenuPanel/NormalMenu/ControlsButton", next[2]);
     }
 
     [Fact]
     public void CreditsOpenFromTheMenuAndCloseWithB()
     {
-        string[] screens = HostRun.Screens(HostRun.Run(Title + "Down\nDown\nDown\nA\nwait 1\nDown\nDown\nA\nwait 0.5\nscreen\nB\nwait 0.5\nscreen\n"));
+        string[] screens = HostRun.Screens(HostRun.Run(Title + "Down\nDown\nA\nwait 1\nDown\nDown\nA\nwait 0.5\nscreen\nB\nwait 0.5\nscreen\n"));
 
         Assert.Contains("CreditPanel(Clone)/Viewport/Content/Element1: Credits", screens[1]);
         Assert.Contains("CreditPanel(Clone)/CloseButton/Text: B Close", screens[1]);
@@ -148,7 +154,7 @@ public class TitleJobsTests
     [Fact]
     public void QuitEndsTheGame()
     {
-        string output = HostRun.Run(Title + "Down\nDown\nDown\nDown\nA\nscreen\n");
+        string output = HostRun.Run(Title + "Down\nDown\nDown\nA\nscreen\n");
 
         Assert.EndsWith("quit\n", output);
         Assert.DoesNotContain("== scene", output);
