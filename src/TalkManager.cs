@@ -273,6 +273,8 @@ public class TalkManager : SingletonMonoBehaviour<TalkManager>
 
 				BalloonCallBackMethod = delegate {
 					SetNextLine();
+					state = eStatus.Stream;
+					InsertTextToBackLog (fillText ? "" : currentNamePanel.transform.Find ("Text").GetComponent<Text> ().text, bracket1+currentText+bracket2);
 					StartCoroutine (ProgressiveViewSentence ());
 				};
 			}else{

@@ -98,14 +98,16 @@ public class MainJobsTests
     public void TalkingToMiraPlaysHerEventAndMovesTheStoryOn()
     {
         string dir = HostRun.NewSaveDir();
-        string output = HostRun.RunIn(dir, NewGame + Walk("Left") + "Left\nwait 0.2\nscreen\nwait 1\nY\nwait 0.2\nscreen\nwait 2\nB\nwait 3\nscreen\nA\nwait 6\nscreen\n");
+        string output = HostRun.RunIn(dir, NewGame + Walk("Left") + "Left\nwait 0.2\nscreen\nwait 1\nY\nwait 0.2\nscreen\nA\nwait 0.1\nscreen\nwait 2\nB\nwait 3\nscreen\nA\nwait 6\nscreen\n");
 
         string[] screens = HostRun.Screens(output);
-        Assert.Matches("NormalPanel/Text: \"Oh,[^\\n]*<color=#FFFFFF00>", screens[^4]);
-        Assert.Contains("NamePanel/Text: Mira", screens[^4]);
-        Assert.Contains("anim chr_a(Clone)/Balloon: surprised", screens[^4]);
-        Assert.Contains("player: tile 4,5", screens[^4]);
-        Assert.Matches("NormalPanel/Text: \"There[^\\n]*<color=#FFFFFF00>", screens[^3]);
+        Assert.Matches("NormalPanel/Text: \"Oh,[^\\n]*<color=#FFFFFF00>", screens[^5]);
+        Assert.Contains("NamePanel/Text: Mira", screens[^5]);
+        Assert.Contains("anim chr_a(Clone)/Balloon: surprised", screens[^5]);
+        Assert.Contains("player: tile 4,5", screens[^5]);
+        Assert.Matches("NormalPanel/Text: \"There[^\\n]*<color=#FFFFFF00>", screens[^4]);
+        // A tap while the second line is revealing shows it whole.
+        Assert.Contains("NormalPanel/Text: \"There is still a little time before the next train.\"", screens[^3]);
         Assert.Contains("NormalPanel/Text: \"The conductor on the platform should have your ticket.\"", screens[^2]);
         Assert.Contains("object 1001 chr_a: tile 3,3 facing 3", screens[^2]);
         Assert.Contains("last se0", screens[^2]);
@@ -118,14 +120,16 @@ public class MainJobsTests
     [Fact]
     public void XShowsTheTalkHistoryAndBClosesIt()
     {
-        string output = HostRun.Run(NewGame + Walk("Left Left") + "wait 1\nX\nwait 0.5\nscreen\nB\nwait 0.5\nscreen\n");
+        string output = HostRun.Run(NewGame + Walk("Left Left") + "wait 1\nX\nwait 0.5\nscreen\nB\nwait 0.5\nscreen\nA\nwait 1\nX\nwait 0.5\nscreen\n");
 
         string[] screens = HostRun.Screens(output);
-        Assert.Contains("selected: Canvas/BackLog/CloseButton", screens[^2]);
-        Assert.Contains("BackLogElement(Clone)/MainText: The station hall. The train is not due yet.", screens[^2]);
-        Assert.Contains("BackLogElement(Clone)/MainText: \"Oh, you are finally awake.\"", screens[^2]);
-        Assert.DoesNotContain("BackLogElement", screens[^1]);
-        Assert.Contains("NormalPanel/Text: \"Oh, you are finally awake.\"", screens[^1]);
+        Assert.Contains("selected: Canvas/BackLog/CloseButton", screens[^3]);
+        Assert.Contains("BackLogElement(Clone)/MainText: The station hall. The train is not due yet.", screens[^3]);
+        Assert.Contains("BackLogElement(Clone)/MainText: \"Oh, you are finally awake.\"", screens[^3]);
+        Assert.DoesNotContain("BackLogElement", screens[^2]);
+        Assert.Contains("NormalPanel/Text: \"Oh, you are finally awake.\"", screens[^2]);
+        // The talk's second line joins the history once it is shown.
+        Assert.Contains("BackLogElement(Clone)/MainText: \"There is still a little time before the next train.\"", screens[^1]);
     }
 
     [Fact]
