@@ -191,12 +191,13 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 	}
 
 	/// <summary>
-	/// Volume goes back to 1 so this source is at full level when it is next used as channel1.
+	/// Volume goes back to gameVolume so this source plays at the player's level when it is next
+	/// used as channel1.
 	/// </summary>
 	void StopBGMForFadeOut()
     {
 		channel2.Stop();
-		channel2.volume = 1;
+		channel2.volume = gameVolume;
 	}
 
 
