@@ -138,8 +138,8 @@ public class MapManager : SingletonMonoBehaviour<MapManager>
 		// From..To range.
 		if (IsColorTile && colorGameSectionFrom <= DataManager.sv.readData.LastGameSection && DataManager.sv.readData.LastGameSection <= colorGameSectionTo)
 		{
-			// Each call makes a new holder, and DestroyColorTiles only removes the latest one.
-			colorTiles = new GameObject();
+			// Every call adds to one holder, so DestroyColorTiles removes all the color tiles.
+			if (colorTiles == null) colorTiles = new GameObject();
 			colorTiles.name = "ColorTiles";
 			colorTiles.tag = "destroy";
 			layer.Get(ix, iy);
@@ -287,9 +287,9 @@ public class MapManager : SingletonMonoBehaviour<MapManager>
 		// 999 a special one.
 		if (objDic.ContainsKey(tileId))
 		{
-			// Values over 10000 are divided by ten before the lookup, so 12345 looks up 1234;
-			// ContainsKey above was checked on the undivided id.
-			if (tileId > 10000)
+			// Values over 10000 are divided by ten before the lookup when that id is registered too,
+			// so 12345 looks up 1234; otherwise the object's own id is used.
+			if (tileId > 10000 && objDic.ContainsKey(tileId / 10))
 			{
 				tileId = tileId / 10;
 			}
