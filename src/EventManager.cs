@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
@@ -170,7 +171,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		EventNode value = new EventNode(delegate
 		{
 			runEventCount++;
-			SingletonMonoBehaviour<TalkManager>.Instance.StartTalk(valBox, commandBox[0], brackets[0], brackets[1], int.Parse(commandBox[2]), int.Parse(commandBox[3]), float.Parse(commandBox[4]), notRemove, callSEonNextTocuh);
+			SingletonMonoBehaviour<TalkManager>.Instance.StartTalk(valBox, commandBox[0], brackets[0], brackets[1], int.Parse(commandBox[2]), int.Parse(commandBox[3]), float.Parse(commandBox[4], CultureInfo.InvariantCulture), notRemove, callSEonNextTocuh);
 		});
 		eventDic[tileId][eventOrder] = value;
 	}
@@ -284,7 +285,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			if (int.Parse(valBox[0]) == 1000)
 			{
-				SingletonMonoBehaviour<Player>.Instance.mapObject.moveSpeed = float.Parse(valBox[3]);
+				SingletonMonoBehaviour<Player>.Instance.mapObject.moveSpeed = float.Parse(valBox[3], CultureInfo.InvariantCulture);
 				SingletonMonoBehaviour<Player>.Instance.mapObject.canMove = MapObject.eMove.allowMove;
 				if (SPmode == 2 || SPmode == 3)
 				{
@@ -294,7 +295,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			else if (SingletonMonoBehaviour<MapManager>.Instance.objDic.ContainsKey(int.Parse(valBox[0])))
 			{
-				SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].moveSpeed = float.Parse(valBox[3]);
+				SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].moveSpeed = float.Parse(valBox[3], CultureInfo.InvariantCulture);
 				SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].canMove = MapObject.eMove.allowMove;
 				if (SPmode == 2 || SPmode == 3)
 				{
@@ -359,7 +360,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			runEventCount++;
 			// The camera tween's oncomplete calls AdditionalRunEventNode, so the sequence waits
 			// for the full move. A fourth field snaps the sub camera to the same point right away.
-			iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", new Vector3(convX, convY, -50f), "time", float.Parse(valBox[2]), "easeType", "linear", "oncomplete", "AdditionalRunEventNode", "oncompletetarget", base.gameObject));
+			iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", new Vector3(convX, convY, -50f), "time", float.Parse(valBox[2], CultureInfo.InvariantCulture), "easeType", "linear", "oncomplete", "AdditionalRunEventNode", "oncompletetarget", base.gameObject));
 			if (valBox.Length >= 4)
 			{
 				subCamera.transform.position = new Vector3(convX, convY, -50f);
@@ -378,7 +379,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			// The camera is re-parented to the player first, so the local target (0, -1.4, -50) is
 			// measured from the player.
 			Camera.main.transform.parent = SingletonMonoBehaviour<Player>.Instance.transform;
-			iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", new Vector3(0f, -1.4f, -50f), "time", float.Parse(valBox[0]), "easeType", "linear", "isLocal", true, "oncomplete", "AdditionalRunEventNode", "oncompletetarget", base.gameObject));
+			iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", new Vector3(0f, -1.4f, -50f), "time", float.Parse(valBox[0], CultureInfo.InvariantCulture), "easeType", "linear", "isLocal", true, "oncomplete", "AdditionalRunEventNode", "oncompletetarget", base.gameObject));
 			if (valBox.Length >= 2)
 			{
 				subCamera.transform.localPosition = new Vector3(0f, -1.4f, -50f);
@@ -445,7 +446,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			runEventCount++;
 			if (int.Parse(valBox[0]) == 1000)
 			{
-				StartCoroutine(SingletonMonoBehaviour<Player>.Instance.mapObject.BalloonAnimation(int.Parse(valBox[1]), float.Parse(valBox[2])));
+				StartCoroutine(SingletonMonoBehaviour<Player>.Instance.mapObject.BalloonAnimation(int.Parse(valBox[1]), float.Parse(valBox[2], CultureInfo.InvariantCulture)));
 			}
 			else
 			{
@@ -453,7 +454,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				{
 					return;
 				}
-				StartCoroutine(SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].BalloonAnimation(int.Parse(valBox[1]), float.Parse(valBox[2])));
+				StartCoroutine(SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].BalloonAnimation(int.Parse(valBox[1]), float.Parse(valBox[2], CultureInfo.InvariantCulture)));
 			}
 			AdditionalRunEventNode();
 		});
@@ -485,7 +486,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			else
 			{
-				Invoke("AdditionalRunEventNode", float.Parse(mainText));
+				Invoke("AdditionalRunEventNode", float.Parse(mainText, CultureInfo.InvariantCulture));
 			}
 		});
 		eventDic[tileId][eventOrder] = value;
@@ -572,7 +573,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			else if (cmd1 == 2)
 			{
-				SingletonMonoBehaviour<SoundManager>.Instance.StopBGM(float.Parse(valBox[2]));
+				SingletonMonoBehaviour<SoundManager>.Instance.StopBGM(float.Parse(valBox[2], CultureInfo.InvariantCulture));
 			}
 			else if (cmd1 == 3)
 			{
@@ -582,26 +583,26 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				}
 				else if (valBox.Length == 3)
 				{
-					StartCoroutine(SingletonMonoBehaviour<SoundManager>.Instance.SoundeffectCoroutine(int.Parse(valBox[1]), float.Parse(valBox[2])));
+					StartCoroutine(SingletonMonoBehaviour<SoundManager>.Instance.SoundeffectCoroutine(int.Parse(valBox[1]), float.Parse(valBox[2], CultureInfo.InvariantCulture)));
 				}
 			}
 			else if (cmd1 == 4)
 			{
-				SingletonMonoBehaviour<SoundManager>.Instance.StartBGM(int.Parse(valBox[1]), float.Parse(valBox[2]));
+				SingletonMonoBehaviour<SoundManager>.Instance.StartBGM(int.Parse(valBox[1]), float.Parse(valBox[2], CultureInfo.InvariantCulture));
 			}
 			else if (cmd1 == 5)
 			{
 				if (valBox.Length == 2)
 				{
-					SingletonMonoBehaviour<SoundManager>.Instance.SetVolume(float.Parse(valBox[1]));
+					SingletonMonoBehaviour<SoundManager>.Instance.SetVolume(float.Parse(valBox[1], CultureInfo.InvariantCulture));
 				}
 				else if (valBox.Length == 3)
 				{
-					SingletonMonoBehaviour<SoundManager>.Instance.FadeVolume(float.Parse(valBox[1]), float.Parse(valBox[2]), -1f);
+					SingletonMonoBehaviour<SoundManager>.Instance.FadeVolume(float.Parse(valBox[1], CultureInfo.InvariantCulture), float.Parse(valBox[2], CultureInfo.InvariantCulture), -1f);
 				}
 				else if (valBox.Length == 4)
 				{
-					SingletonMonoBehaviour<SoundManager>.Instance.FadeVolume(float.Parse(valBox[1]), float.Parse(valBox[2]), float.Parse(valBox[3]));
+					SingletonMonoBehaviour<SoundManager>.Instance.FadeVolume(float.Parse(valBox[1], CultureInfo.InvariantCulture), float.Parse(valBox[2], CultureInfo.InvariantCulture), float.Parse(valBox[3], CultureInfo.InvariantCulture));
 				}
 			}
 			// The count is bumped after the sound call, unlike most nodes. The order does not
@@ -674,7 +675,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			else
 			{
-				StartCoroutine(IdleForNextTouchEvent(float.Parse(mainText)));
+				StartCoroutine(IdleForNextTouchEvent(float.Parse(mainText, CultureInfo.InvariantCulture)));
 			}
 		});
 		eventDic[tileId][eventOrder] = value;
@@ -754,13 +755,13 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			float x;
 			float y;
 			float z;
-			float num = float.Parse(valBox[3]);
+			float num = float.Parse(valBox[3], CultureInfo.InvariantCulture);
 			GameObject objm;
 			if (int.Parse(valBox[0]) == 1000)
 			{
 				objm = SingletonMonoBehaviour<Player>.Instance.gameObject;
-				x = SingletonMonoBehaviour<MapManager>.Instance.ClcCoordinateX(SingletonMonoBehaviour<Player>.Instance.mapObject.currentGridPosition.x, SingletonMonoBehaviour<Player>.Instance.mapObject.currentGridPosition.y) + float.Parse(valBox[1]);
-				y = SingletonMonoBehaviour<MapManager>.Instance.ClcCoordinateY(SingletonMonoBehaviour<Player>.Instance.mapObject.currentGridPosition.x, SingletonMonoBehaviour<Player>.Instance.mapObject.currentGridPosition.y) + 1.3f + float.Parse(valBox[2]);
+				x = SingletonMonoBehaviour<MapManager>.Instance.ClcCoordinateX(SingletonMonoBehaviour<Player>.Instance.mapObject.currentGridPosition.x, SingletonMonoBehaviour<Player>.Instance.mapObject.currentGridPosition.y) + float.Parse(valBox[1], CultureInfo.InvariantCulture);
+				y = SingletonMonoBehaviour<MapManager>.Instance.ClcCoordinateY(SingletonMonoBehaviour<Player>.Instance.mapObject.currentGridPosition.x, SingletonMonoBehaviour<Player>.Instance.mapObject.currentGridPosition.y) + 1.3f + float.Parse(valBox[2], CultureInfo.InvariantCulture);
 				z = SingletonMonoBehaviour<Player>.Instance.mapObject.currentGridPosition.GetZ();
 			}
 			else
@@ -770,8 +771,8 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 					return;
 				}
 				objm = SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].gameObject;
-				x = SingletonMonoBehaviour<MapManager>.Instance.ClcCoordinateX(SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].currentGridPosition.x, SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].currentGridPosition.y) + float.Parse(valBox[1]);
-				y = SingletonMonoBehaviour<MapManager>.Instance.ClcCoordinateY(SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].currentGridPosition.x, SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].currentGridPosition.y) + 1.3f + float.Parse(valBox[2]);
+				x = SingletonMonoBehaviour<MapManager>.Instance.ClcCoordinateX(SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].currentGridPosition.x, SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].currentGridPosition.y) + float.Parse(valBox[1], CultureInfo.InvariantCulture);
+				y = SingletonMonoBehaviour<MapManager>.Instance.ClcCoordinateY(SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].currentGridPosition.x, SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].currentGridPosition.y) + 1.3f + float.Parse(valBox[2], CultureInfo.InvariantCulture);
 				z = SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].currentGridPosition.GetZ();
 			}
 			// Advances first. The tween and the walk animation then run in parallel with the
@@ -1392,9 +1393,10 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			Match match = new Regex("size=[0-9]+").Match(text);
 			if (match.Success)
 			{
-				// Substring(5) skips "size=". For example, "size=060" is normalised to "size=60".
+				// Substring(5) skips "size=". For example, "size=060" is normalised to "size=60";
+				// only the first tag is rewritten.
 				int num = int.Parse(match.Value.Substring(5));
-				text = Regex.Replace(text, "size=[0-9]+", "size=" + num);
+				text = new Regex("size=[0-9]+").Replace(text, "size=" + num, 1);
 			}
 			titlecallSubTitle.text = text;
 			titleCallOverlay.gameObject.SetActive(value: true);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -186,7 +187,7 @@ public class MapObject : MonoBehaviour
         {
             canMove = eMove.allowMove;
 
-            yield return new WaitForSeconds(float.Parse(valBox[1]));
+            yield return new WaitForSeconds(float.Parse(valBox[1], CultureInfo.InvariantCulture));
 
             bool rivers = false;
             denyRotate = false;
@@ -206,7 +207,7 @@ public class MapObject : MonoBehaviour
                 {
                     rivers = false;
                 }
-                moveSpeed = float.Parse(valBox[5]);
+                moveSpeed = float.Parse(valBox[5], CultureInfo.InvariantCulture);
             }
 
             if(valBox.Length > 6)
@@ -218,7 +219,7 @@ public class MapObject : MonoBehaviour
         }
         else if (int.Parse(valBox[0]) == 1 && objId != 1000)
         {
-            yield return new WaitForSeconds(float.Parse(valBox[1]));
+            yield return new WaitForSeconds(float.Parse(valBox[1], CultureInfo.InvariantCulture));
             SingletonMonoBehaviour<MapManager>.Instance.LayerSetOnMapManager(currentGridPosition, 0);
             SingletonMonoBehaviour<MapManager>.Instance.objDic.Remove(objId);
             // Destroy takes effect at the end of the frame, so the callback below still runs on
@@ -232,7 +233,7 @@ public class MapObject : MonoBehaviour
         }
         else if (int.Parse(valBox[0]) == 2)
         {
-            yield return new WaitForSeconds(float.Parse(valBox[1]));
+            yield return new WaitForSeconds(float.Parse(valBox[1], CultureInfo.InvariantCulture));
             RotationObj2(int.Parse(valBox[2]));
 
             if (moveCallBack != null)
@@ -242,8 +243,8 @@ public class MapObject : MonoBehaviour
         }
         else if (int.Parse(valBox[0]) == 3)
         {
-            yield return new WaitForSeconds(float.Parse(valBox[1]));
-            StartCoroutine(BalloonAnimation(int.Parse(valBox[2]), float.Parse(valBox[3])));
+            yield return new WaitForSeconds(float.Parse(valBox[1], CultureInfo.InvariantCulture));
+            StartCoroutine(BalloonAnimation(int.Parse(valBox[2]), float.Parse(valBox[3], CultureInfo.InvariantCulture)));
 
             if (moveCallBack != null)
             {
@@ -308,6 +309,8 @@ public class MapObject : MonoBehaviour
         }
         else
         {
+            state = eStatus.Idle;
+            PlayerAnim.SetBool("beMove", false);
             if(moveCallBack != null)
             {
                 moveCallBack(false);
@@ -732,7 +735,6 @@ public class MapObject : MonoBehaviour
         {
             balloonAnimCallBack();
             balloonAnimCallBack = null;
-            CurrentBalloonCount = 0;
         }
         
     }

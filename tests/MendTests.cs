@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -70,10 +72,8 @@ public class MendTests
         Assert.True(alpha.LockPanel == null);
     }
 
-    [Fact]
-    public void AChapterTitleRewritesOnlyItsFirstNumber()
+    private static EventManager TitleCallEvents()
     {
-        InProcess.Reset();
         GameObject player = new GameObject("Player");
         player.AddComponent<MapObject>();
         player.AddComponent<Player>();
@@ -81,6 +81,14 @@ public class MendTests
         events.titlecallChapter = new GameObject("Chapter").AddComponent<Text>();
         events.titlecallSubTitle = new GameObject("SubTitle").AddComponent<Text>();
         events.titlecallEnd = new GameObject("End").AddComponent<Text>();
+        return events;
+    }
+
+    [Fact]
+    public void AChapterTitleRewritesOnlyItsFirstNumber()
+    {
+        InProcess.Reset();
+        EventManager events = TitleCallEvents();
         events.CreateEventNodeClass(7, 1);
         events.AddTitleCallEvent(7, 0, "1:Part 007 of 12");
 
@@ -119,10 +127,8 @@ public class MendTests
         Assert.Null(controller.lastObjName);
     }
 
-    [Fact]
-    public void TheDebugGridDrawsElevatorTile999White()
+    private static MapManager Map()
     {
-        InProcess.Reset();
         MapManager map = new GameObject("MapManager").AddComponent<MapManager>();
         foreach (string hex in new[] { "blackHex", "whiteHex", "blueHex", "yellowHex" })
         {
@@ -131,6 +137,116 @@ public class MendTests
             typeof(MapManager).GetField(hex).SetValue(map, prefab);
         }
         map.layer = new Layer2D(3, 1);
+        return map;
+    }
+
+    private static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            StandIn.RunFrame();
+        }
+    }
+
+    [Fact]
+    public void ALayerEventOver10000RunsTheObjectsOwnEventWhenItsTenthIsNotRegistered()
+    {
+        InProcess.Reset();
+        MapManager map = Map();
+        EventManager events = TitleCallEvents();
+        MapObject piece = new GameObject("Piece").AddComponent<MapObject>();
+        piece.isCharacter = false;
+        map.objDic.Add(10050, piece);
+        events.CreateEventNodeClass(10050, 1);
+        events.AddTitleCallEvent(10050, 0, "1:Part 5");
+
+        map.ExecuteLayerEvent(10050);
+
+        Assert.Equal("Part 5", events.titlecallSubTitle.text);
+    }
+
+    [Fact]
+    public void TheColorGameTilesAreAllRemovedTogether()
+    {
+        InProcess.Reset();
+        MapManager map = Map();
+        DataManager.sv.readData.LastGameSection = 430;
+        map.SetColorTile(0, 0);
+        map.SetColorTile(1, 0);
+
+        map.DestroyColorTiles();
+        StandIn.RunFrame();
+
+        Assert.Empty(GameObject.FindGameObjectsWithTag("destroy"));
+    }
+
+    [Fact]
+    public void AQueuedWalkWithNoPathLeavesTheWalkerFreeForTheNext()
+    {
+        InProcess.Reset();
+        StandIn.Build(MainScene.Build);
+        Frames(60);
+        MapObject walker = Player.Instance.mapObject;
+        Point2 start = walker.currentGridPosition;
+        walker.PreMoveUsingAStar(new Point2(start.x, start.y - 2));
+        walker.PreMoveUsingAStar(new Point2(0, 0));
+        Frames(30);
+
+        Assert.Equal(MapObject.eStatus.Idle, walker.state);
+        Assert.False(walker.PlayerAnim.bools["beMove"]);
+        walker.PreMoveUsingAStar(new Point2(start.x + 1, start.y - 1));
+        Frames(30);
+        Assert.Equal(start.x + 1, walker.currentGridPosition.x);
+    }
+
+    [Fact]
+    public void EventMovesReadDotDecimalsUnderACommaLocale()
+    {
+        InProcess.Reset();
+        MapManager map = Map();
+        MapObject piece = new GameObject("Piece").AddComponent<MapObject>();
+        piece.objId = 1009;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            piece.StartCoroutine(piece.MoveOnEvent2(new List<string> { "1:0.5" }));
+            Frames(20);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+
+        Assert.True(piece == null);
+    }
+
+    [Fact]
+    public void AFadedOutTrackComesBackAtThePlayersVolume()
+    {
+        InProcess.Reset();
+        SoundManager sound = SoundManager.Instance;
+        sound.InitializeSoundManager();
+        sound.StopBGM();
+        sound.SetVolume(0.5f);
+        sound.StartBGM(0);
+        sound.StartBGM(1);
+        Frames(45);
+        sound.StartBGM(2);
+        Frames(45);
+
+        AudioSource playing = sound.GetComponent<AudioSource>();
+        Assert.Same(sound.BGM[2], playing.clip);
+        Assert.Equal(0.5f, playing.volume);
+        sound.StopBGM();
+        sound.SetVolume(1f);
+    }
+
+    [Fact]
+    public void TheDebugGridDrawsElevatorTile999White()
+    {
+        InProcess.Reset();
+        MapManager map = Map();
         map.layer.Set(0, 0, 999);
         map.layer.Set(1, 0, 101);
         map.layer.Set(2, 0, 1);
