@@ -168,17 +168,16 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		// (non-zero means don't remove). A seventh field turns off the sound on the next touch.
 		bool notRemove = int.Parse(commandBox[5]) != 0;
 		bool callSEonNextTocuh = commandBox.Length < 7;
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			SingletonMonoBehaviour<TalkManager>.Instance.StartTalk(valBox, commandBox[0], brackets[0], brackets[1], int.Parse(commandBox[2]), int.Parse(commandBox[3]), float.Parse(commandBox[4], CultureInfo.InvariantCulture), notRemove, callSEonNextTocuh);
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddProceedEvent(int tileId, int eventOrder, int mainText, bool SPmode)
 	{
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			ProceedSection(mainText, tileId);
@@ -191,7 +190,6 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				ExecuteNewEventNode(-DataManager.sv.readData.LastMapId);
 			}
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddMoveEvent(int tileId, int eventOrder, string mainText, int SPmode, bool relative = false)
@@ -206,7 +204,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		}
 		int command = int.Parse(valBox[1]);
 		int command2 = int.Parse(valBox[2]);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			// The target is absolute, or relative to the player (1000) or to the mapped object.
 			Point2 coordinate;
@@ -304,14 +302,13 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].MoveOnEvent(coordinate, action, rivers);
 			}
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddSceneEffectEvent(int tileId, int eventOrder, string mainText)
 	{
 		string text = mainText.Trim();
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			if (valBox.Length == 1)
@@ -323,30 +320,27 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				StartCoroutine(SceneEffectEvent(int.Parse(valBox[0]), int.Parse(valBox[1])));
 			}
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddMapMoveAndSceneEffectEvent(int tileId, int eventOrder, string mainText)
 	{
 		string text = mainText.Trim();
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			StartCoroutine(MapMoveAndSceneEffectEvent(tileId, int.Parse(valBox[0]), int.Parse(valBox[1]), int.Parse(valBox[2]), int.Parse(valBox[3]), int.Parse(valBox[4]), int.Parse(valBox[5])));
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddChangePlayerImageEvent(int tileId, int eventOrder, string mainText)
 	{
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			SingletonMonoBehaviour<Player>.Instance.ChangeImage(int.Parse(mainText));
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddMoveCameraEvent(int tileId, int eventOrder, string mainText)
@@ -355,7 +349,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
 		float convX = SingletonMonoBehaviour<MapManager>.Instance.ClcCoordinateX(int.Parse(valBox[0]), int.Parse(valBox[1]));
 		float convY = SingletonMonoBehaviour<MapManager>.Instance.ClcCoordinateY(int.Parse(valBox[0]), int.Parse(valBox[1]));
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			// The camera tween's oncomplete calls AdditionalRunEventNode, so the sequence waits
@@ -366,14 +360,13 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				subCamera.transform.position = new Vector3(convX, convY, -50f);
 			}
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddReturnCameraEvent(int tileId, int eventOrder, string mainText)
 	{
 		string text = mainText.Trim();
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			// The camera is re-parented to the player first, so the local target (0, -1.4, -50) is
@@ -385,25 +378,23 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				subCamera.transform.localPosition = new Vector3(0f, -1.4f, -50f);
 			}
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddLeaveCameraEvent(int tileId, int eventOrder)
 	{
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			Camera.main.transform.parent = null;
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddRotateEvent(int tileId, int eventOrder, string mainText, bool relative = false)
 	{
 		string text = mainText.Trim();
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			if (int.Parse(valBox[0]) == 1000)
@@ -434,14 +425,13 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddBalloonAnimEvent(int tileId, int eventOrder, string mainText)
 	{
 		string text = mainText.Trim();
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			if (int.Parse(valBox[0]) == 1000)
@@ -458,12 +448,11 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddDeleteChrEvent(int tileId, int eventOrder, string mainText)
 	{
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			SingletonMonoBehaviour<MapManager>.Instance.LayerSetOnMapManager(SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(mainText)].currentGridPosition, 0);
@@ -471,12 +460,11 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			SingletonMonoBehaviour<MapManager>.Instance.objDic.Remove(int.Parse(mainText));
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddWaitTimeEvent(int tileId, int eventOrder, string mainText)
 	{
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			// In an interlude, waits are skipped and the sequence advances immediately.
@@ -489,14 +477,13 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				Invoke("AdditionalRunEventNode", float.Parse(mainText, CultureInfo.InvariantCulture));
 			}
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddCreateNewChrEvent(int tileId, int eventOrder, string mainText)
 	{
 		string text = mainText.Trim();
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			int originTileId = int.Parse(valBox[0]);
 			int posX = int.Parse(valBox[1]);
@@ -553,7 +540,6 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				AdditionalRunEventNode();
 			};
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddSoundClipEvent(int tileId, int eventOrder, string mainText)
@@ -561,7 +547,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		string text = mainText.Trim();
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
 		int cmd1 = int.Parse(valBox[0]);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			if (cmd1 == 0)
 			{
@@ -610,14 +596,13 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			runEventCount++;
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddTitleCallEvent(int tileId, int eventOrder, string mainText)
 	{
 		string text = mainText.Trim();
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			if (valBox.Length == 1)
@@ -629,14 +614,13 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				StartCoroutine(TitleCallEvent(int.Parse(valBox[0]), valBox[1]));
 			}
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddImmediatelyMove(int tileId, int eventOrder, string mainText)
 	{
 		string text = mainText.Trim();
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			if (valBox.Length == 2)
 			{
@@ -649,22 +633,20 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			runEventCount++;
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddSceneEffect2Event(int tileId, int eventOrder, int mainText)
 	{
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			StartCoroutine(SceneEffect2Event(mainText));
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddIdleForNextTouchEvent(int tileId, int eventOrder, string mainText)
 	{
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			// The interlude skip matches AddWaitTimeEvent. Otherwise touchState becomes Idle after
@@ -678,7 +660,6 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				StartCoroutine(IdleForNextTouchEvent(float.Parse(mainText, CultureInfo.InvariantCulture)));
 			}
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddSeriesMoveEvent(int tileId, int eventOrder, string mainText)
@@ -701,7 +682,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		}
 		// Advances before starting the path coroutine, so the next node runs while the object is
 		// still walking.
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			AdditionalRunEventNode();
@@ -718,14 +699,13 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				StartCoroutine(SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].MoveOnEvent2(listCommand));
 			}
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddMotionAnimEvent(int tileId, int eventOrder, string mainText)
 	{
 		string text = mainText.Trim();
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			if (int.Parse(valBox[0]) == 1000)
@@ -742,14 +722,13 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddExtraMoveEvent(int tileId, int eventOrder, string mainText)
 	{
 		string text = mainText.Trim();
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			float x;
@@ -790,7 +769,6 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			// both the tween time and the length of the walk animation.
 			iTween.MoveTo(objm, iTween.Hash("position", new Vector3(x, y, z), "time", num, "easeType", "linear"));
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddLayerSetEvent(int tileId, int eventOrder, string mainText)
@@ -802,7 +780,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		// The presence of a fourth field, with any value, adds an entrance tile tagged "destroy",
 		// which is removed on the next map change.
 		int createEntranceTile = ((array.Length >= 4) ? 1 : 0);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			SingletonMonoBehaviour<MapManager>.Instance.layer.Set(posX, posY, setId);
@@ -812,12 +790,11 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddChangeMapImageSetEvent(int tileId, int eventOrder, int mainText)
 	{
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			if (mainText == 0)
@@ -840,50 +817,46 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddControlElevatorEvent(int tileId, int eventOrder, int mainText)
 	{
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			SetElevatorState(mainText);
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddViewDateTextEvent(int tileId, int eventOrder, string mainText)
 	{
 		string text = mainText.Trim();
 		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			if (int.Parse(valBox[0]) == 0)
 			{
-				dateText.SetBool("DateText", value: true);
+				dateText.SetBool("DateText", true);
 				dateText.GetComponent<Text>().text = valBox[1];
 			}
 			else if (int.Parse(valBox[0]) == 1)
 			{
-				dateText.SetBool("DateText", value: false);
+				dateText.SetBool("DateText", false);
 			}
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	public void AddChangeMapTitleTextEvent(int tileId, int eventOrder, string mainText)
 	{
-		EventNode value = new EventNode(delegate
+		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			SingletonMonoBehaviour<MapManager>.Instance.CurrentMapText.text = mainText;
 			AdditionalRunEventNode();
 		});
-		eventDic[tileId][eventOrder] = value;
 	}
 
 	private void ProceedSection(int section, int tileId)
@@ -1016,14 +989,14 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		switch (i)
 		{
 		case 0:
-			effectObj.transform.Find("fragranceImage").gameObject.SetActive(value: true);
-			effectObj.SetBool("fragrance", value: true);
+			effectObj.transform.Find("fragranceImage").gameObject.SetActive(true);
+			effectObj.SetBool("fragrance", true);
 			yield return new WaitForSeconds(waitTime);
 			AdditionalRunEventNode();
 			break;
 		case 1:
-			effectObj.SetBool("fragrance", value: false);
-			effectObj.transform.Find("fragranceImage").gameObject.SetActive(value: false);
+			effectObj.SetBool("fragrance", false);
+			effectObj.transform.Find("fragranceImage").gameObject.SetActive(false);
 			AdditionalRunEventNode();
 			break;
 		case 2:
@@ -1033,43 +1006,43 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			AdditionalRunEventNode();
 			break;
 		case 3:
-			subCamera.gameObject.SetActive(value: true);
-			SolidPlayerScreen.gameObject.SetActive(value: true);
-			SolidPlayerScreen.SetBool("Black", value: true);
+			subCamera.gameObject.SetActive(true);
+			SolidPlayerScreen.gameObject.SetActive(true);
+			SolidPlayerScreen.SetBool("Black", true);
 			yield return new WaitForSeconds(1.5f);
 			AdditionalRunEventNode();
 			break;
 		case 4:
-			SolidPlayerScreen.SetBool("Black", value: false);
+			SolidPlayerScreen.SetBool("Black", false);
 			yield return new WaitForSeconds(1.5f);
-			subCamera.gameObject.SetActive(value: false);
-			SolidPlayerScreen.gameObject.SetActive(value: false);
+			subCamera.gameObject.SetActive(false);
+			SolidPlayerScreen.gameObject.SetActive(false);
 			AdditionalRunEventNode();
 			break;
 		case 5:
-			subCamera.gameObject.SetActive(value: true);
-			SolidPlayerScreen.gameObject.SetActive(value: true);
-			SolidPlayerScreen.SetBool("White", value: true);
+			subCamera.gameObject.SetActive(true);
+			SolidPlayerScreen.gameObject.SetActive(true);
+			SolidPlayerScreen.SetBool("White", true);
 			yield return new WaitForSeconds(1.5f);
 			AdditionalRunEventNode();
 			break;
 		case 6:
-			SolidPlayerScreen.SetBool("White", value: false);
+			SolidPlayerScreen.SetBool("White", false);
 			yield return new WaitForSeconds(1.5f);
-			subCamera.gameObject.SetActive(value: false);
-			SolidPlayerScreen.gameObject.SetActive(value: false);
+			subCamera.gameObject.SetActive(false);
+			SolidPlayerScreen.gameObject.SetActive(false);
 			AdditionalRunEventNode();
 			break;
 		case 7:
-			effectObj.transform.Find("fragranceImage").gameObject.SetActive(value: true);
+			effectObj.transform.Find("fragranceImage").gameObject.SetActive(true);
 			effectObj.SetTrigger("half_black_and_return");
 			yield return new WaitForSeconds(4f);
-			effectObj.transform.Find("fragranceImage").gameObject.SetActive(value: false);
+			effectObj.transform.Find("fragranceImage").gameObject.SetActive(false);
 			AdditionalRunEventNode();
 			break;
 		case 8:
-			effectObj.transform.Find("fragranceImage").gameObject.SetActive(value: true);
-			effectObj.SetBool("half_black", value: true);
+			effectObj.transform.Find("fragranceImage").gameObject.SetActive(true);
+			effectObj.SetBool("half_black", true);
 			AdditionalRunEventNode();
 			break;
 		case 9:
@@ -1081,38 +1054,38 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			break;
 		case 10:
 			flashTextObj.SetTrigger("Return");
-			effectObj.SetBool("half_black", value: false);
+			effectObj.SetBool("half_black", false);
 			yield return new WaitForSeconds(4f);
-			effectObj.transform.Find("fragranceImage").gameObject.SetActive(value: false);
+			effectObj.transform.Find("fragranceImage").gameObject.SetActive(false);
 			AdditionalRunEventNode();
 			break;
 		case 11:
 			Camera.main.GetComponent<VignetteAndChromaticAberration>().enabled = true;
 			Camera.main.GetComponent<VignetteAndChromaticAberration>().intensity = 0.7f;
 			Camera.main.GetComponent<VignetteAndChromaticAberration>().blur = 0.8f;
-			effectObjImage.gameObject.SetActive(value: true);
+			effectObjImage.gameObject.SetActive(true);
 			// 100/255 gives about 0.39 alpha black over the screen.
 			effectObjImage.color = new Color(0f, 0f, 0f, 100f / 255f);
 			AdditionalRunEventNode();
 			break;
 		case 12:
 			Camera.main.GetComponent<VignetteAndChromaticAberration>().enabled = false;
-			effectObjImage.gameObject.SetActive(value: false);
+			effectObjImage.gameObject.SetActive(false);
 			AdditionalRunEventNode();
 			break;
 		case 13:
-			effectObj.transform.Find("fragranceImage").gameObject.SetActive(value: true);
-			effectObj.SetBool("burning", value: true);
+			effectObj.transform.Find("fragranceImage").gameObject.SetActive(true);
+			effectObj.SetBool("burning", true);
 			AdditionalRunEventNode();
 			break;
 		case 14:
-			effectObj.SetBool("burning", value: false);
-			effectObj.transform.Find("fragranceImage").gameObject.SetActive(value: false);
+			effectObj.SetBool("burning", false);
+			effectObj.transform.Find("fragranceImage").gameObject.SetActive(false);
 			AdditionalRunEventNode();
 			break;
 		case 15:
-			subCamera.gameObject.SetActive(value: true);
-			SolidPlayerScreen.gameObject.SetActive(value: true);
+			subCamera.gameObject.SetActive(true);
+			SolidPlayerScreen.gameObject.SetActive(true);
 			SolidPlayerScreen.enabled = false;
 			SolidPlayerScreen.GetComponent<SpriteRenderer>().color = new Color(0f, 0f, 0f, 1f);
 			AdditionalRunEventNode();
@@ -1120,13 +1093,13 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		case 16:
 			SolidPlayerScreen.GetComponent<SpriteRenderer>().color = new Color(0f, 0f, 0f, 0f);
 			SolidPlayerScreen.enabled = true;
-			subCamera.gameObject.SetActive(value: false);
-			SolidPlayerScreen.gameObject.SetActive(value: false);
+			subCamera.gameObject.SetActive(false);
+			SolidPlayerScreen.gameObject.SetActive(false);
 			AdditionalRunEventNode();
 			break;
 		case 17:
-			subCamera.gameObject.SetActive(value: true);
-			SolidPlayerScreen.gameObject.SetActive(value: true);
+			subCamera.gameObject.SetActive(true);
+			SolidPlayerScreen.gameObject.SetActive(true);
 			SolidPlayerScreen.enabled = false;
 			SolidPlayerScreen.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
 			AdditionalRunEventNode();
@@ -1134,8 +1107,8 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		case 18:
 			SolidPlayerScreen.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
 			SolidPlayerScreen.enabled = true;
-			subCamera.gameObject.SetActive(value: false);
-			SolidPlayerScreen.gameObject.SetActive(value: false);
+			subCamera.gameObject.SetActive(false);
+			SolidPlayerScreen.gameObject.SetActive(false);
 			AdditionalRunEventNode();
 			break;
 		case 19:
@@ -1150,30 +1123,30 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			// Advances first, then fades out. Unlike case 4, the next node does not wait for the
 			// fade.
 			AdditionalRunEventNode();
-			SolidPlayerScreen.SetBool("Black", value: false);
+			SolidPlayerScreen.SetBool("Black", false);
 			yield return new WaitForSeconds(1.5f);
-			subCamera.gameObject.SetActive(value: false);
-			SolidPlayerScreen.gameObject.SetActive(value: false);
+			subCamera.gameObject.SetActive(false);
+			SolidPlayerScreen.gameObject.SetActive(false);
 			break;
 		case 21:
 			SingletonMonoBehaviour<MapManager>.Instance.objDic[1005].transform.parent.gameObject.layer = LayerMask.NameToLayer("Player");
 			AdditionalRunEventNode();
 			break;
 		case 22:
-			effectObj.transform.Find("fragranceImage").gameObject.SetActive(value: true);
-			effectObj.SetBool("fragrance", value: true);
+			effectObj.transform.Find("fragranceImage").gameObject.SetActive(true);
+			effectObj.SetBool("fragrance", true);
 			AdditionalRunEventNode();
 			break;
 		case 23:
 			yield return new WaitForSeconds(1f);
-			LogoImage.SetActive(value: true);
+			LogoImage.SetActive(true);
 			yield return new WaitForSeconds(4f);
 			AdditionalRunEventNode();
 			break;
 		case 24:
 			LogoImage.GetComponent<Animator>().SetTrigger("rivers");
 			yield return new WaitForSeconds(2f);
-			LogoImage.SetActive(value: false);
+			LogoImage.SetActive(false);
 			AdditionalRunEventNode();
 			break;
 		case 25:
@@ -1188,7 +1161,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			Camera.main.GetComponent<VignetteAndChromaticAberration>().enabled = true;
 			Camera.main.GetComponent<VignetteAndChromaticAberration>().intensity = 0.42f;
 			Camera.main.GetComponent<VignetteAndChromaticAberration>().blur = 0.48f;
-			effectObjImage.gameObject.SetActive(value: true);
+			effectObjImage.gameObject.SetActive(true);
 			effectObjImage.color = new Color(0f, 0f, 0f, 100f / 255f);
 			AdditionalRunEventNode();
 			break;
@@ -1226,30 +1199,30 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			break;
 		}
 		case 32:
-			effectObj.transform.Find("fragranceImage").gameObject.SetActive(value: true);
-			effectObj.SetBool("flashing", value: true);
+			effectObj.transform.Find("fragranceImage").gameObject.SetActive(true);
+			effectObj.SetBool("flashing", true);
 			AdditionalRunEventNode();
 			break;
 		case 33:
-			effectObj.SetBool("flashing", value: false);
-			effectObj.transform.Find("fragranceImage").gameObject.SetActive(value: false);
+			effectObj.SetBool("flashing", false);
+			effectObj.transform.Find("fragranceImage").gameObject.SetActive(false);
 			AdditionalRunEventNode();
 			break;
 		case 34:
-			timeleapEffectObj.SetBool("time_leap2", value: true);
+			timeleapEffectObj.SetBool("time_leap2", true);
 			yield return new WaitForSeconds(5.25f);
 			stagingObj.SetTrigger("FadeOut_Black2");
 			yield return new WaitForSeconds(0.5f);
 			UnityEngine.Object.Instantiate(kyomeiEffectObj, Vector3.zero, Quaternion.identity);
 			GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>().enabled = false;
 			yield return new WaitForSeconds(1f);
-			timeleapEffectObj.SetBool("time_leap2", value: false);
+			timeleapEffectObj.SetBool("time_leap2", false);
 			yield return new WaitForSeconds(1.5f);
 			AdditionalRunEventNode();
 			break;
 		case 35:
 		{
-			timeleapEffectObj.SetBool("time_leap2", value: true);
+			timeleapEffectObj.SetBool("time_leap2", true);
 			yield return new WaitForSeconds(5.5f);
 			GameObject[] array = GameObject.FindGameObjectsWithTag("WallImage");
 			foreach (GameObject obj3 in array)
@@ -1258,7 +1231,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>().enabled = true;
 			stagingObj.SetTrigger("Moment_Black");
-			timeleapEffectObj.SetBool("time_leap2", value: false);
+			timeleapEffectObj.SetBool("time_leap2", false);
 			yield return new WaitForSeconds(1.5f);
 			AdditionalRunEventNode();
 			break;
@@ -1347,15 +1320,15 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		{
 			RectTransform component = LogoImage_mini.GetComponent<RectTransform>();
 			component.anchorMax = new Vector2(component.anchorMax.x, 0.2f);
-			LogoImage_mini.SetBool("view", value: true);
+			LogoImage_mini.SetBool("view", true);
 			SingletonMonoBehaviour<UtilManager>.Instance.StartTitleCallSaveMethod();
 			yield break;
 		}
 		if (i == 1)
 		{
-			titlecallChapter.gameObject.SetActive(value: true);
-			titlecallSubTitle.gameObject.SetActive(value: true);
-			titlecallEnd.gameObject.SetActive(value: true);
+			titlecallChapter.gameObject.SetActive(true);
+			titlecallSubTitle.gameObject.SetActive(true);
+			titlecallEnd.gameObject.SetActive(true);
 			if (DataManager.sv.readDataOnDLC.language == Language.CH)
 			{
 				titlecallChapter.text = "第" + DataManager.sv.readData.LastGameChapter + "章";
@@ -1380,8 +1353,8 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			Dictionary<string, object> dictionary = new Dictionary<string, object>();
 			dictionary.Add("Chapter", DataManager.sv.readData.LastGameChapter);
 			Analytics.CustomEvent(eventName, dictionary);
-			titlecallChapter.gameObject.SetActive(value: true);
-			titlecallSubTitle.gameObject.SetActive(value: true);
+			titlecallChapter.gameObject.SetActive(true);
+			titlecallSubTitle.gameObject.SetActive(true);
 			if (DataManager.sv.readDataOnDLC.language == Language.CH)
 			{
 				titlecallChapter.text = "第" + DataManager.sv.readData.LastGameChapter + "章";
@@ -1399,20 +1372,20 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				text = new Regex("size=[0-9]+").Replace(text, "size=" + num, 1);
 			}
 			titlecallSubTitle.text = text;
-			titleCallOverlay.gameObject.SetActive(value: true);
+			titleCallOverlay.gameObject.SetActive(true);
 			titleCallAnim.SetTrigger("FadeinLetter");
 			yield return new WaitForSeconds(3f);
-			titlecallEnd.gameObject.SetActive(value: true);
+			titlecallEnd.gameObject.SetActive(true);
 		}
 		else if (i == 3 && !DataManager.sv.readData.IsInterlude)
 		{
 			yield return new WaitForSeconds(1f);
 			titleCallAnim.SetTrigger("FadeinLetter2");
 			yield return new WaitForSeconds(1f);
-			titlecallChapter.gameObject.SetActive(value: false);
-			titlecallSubTitle.gameObject.SetActive(value: false);
-			titlecallEnd.gameObject.SetActive(value: false);
-			titleCallOverlay.gameObject.SetActive(value: false);
+			titlecallChapter.gameObject.SetActive(false);
+			titlecallSubTitle.gameObject.SetActive(false);
+			titlecallEnd.gameObject.SetActive(false);
+			titleCallOverlay.gameObject.SetActive(false);
 		}
 		else if (i == 3 && DataManager.sv.readData.IsInterlude)
 		{
@@ -1423,7 +1396,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			if (i == 4)
 			{
 				Text componentInChildren = startChapter.GetComponentInChildren<Text>();
-				startChapter.gameObject.SetActive(value: true);
+				startChapter.gameObject.SetActive(true);
 				if (DataManager.sv.readDataOnDLC.language == Language.CH)
 				{
 					componentInChildren.text = "第" + DataManager.sv.readData.LastGameChapter + "章";
@@ -1447,7 +1420,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				// Advances before the 6 s display, so the card stays up while later nodes run.
 				AdditionalRunEventNode();
 				yield return new WaitForSeconds(6f);
-				startChapter.gameObject.SetActive(value: false);
+				startChapter.gameObject.SetActive(false);
 				yield break;
 			}
 			if (i == 5 && !DataManager.sv.readData.IsInterlude)
@@ -1504,8 +1477,8 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			else if (i == 9)
 			{
-				titlecallChapter.gameObject.SetActive(value: true);
-				titlecallSubTitle.gameObject.SetActive(value: true);
+				titlecallChapter.gameObject.SetActive(true);
+				titlecallSubTitle.gameObject.SetActive(true);
 				if (DataManager.sv.readDataOnDLC.language == Language.CH)
 				{
 					titlecallChapter.text = "结语";
@@ -1522,15 +1495,15 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				}
 				titlecallSubTitle.fontSize = titlecallSubTitle.fontSize;
 				titlecallSubTitle.text = text;
-				titleCallOverlay.gameObject.SetActive(value: true);
+				titleCallOverlay.gameObject.SetActive(true);
 				titleCallAnim.SetTrigger("FadeinLetter");
 				yield return new WaitForSeconds(3f);
-				titlecallEnd.gameObject.SetActive(value: true);
+				titlecallEnd.gameObject.SetActive(true);
 			}
 			else if (i == 10)
 			{
-				titlecallChapter.gameObject.SetActive(value: false);
-				titlecallSubTitle.gameObject.SetActive(value: true);
+				titlecallChapter.gameObject.SetActive(false);
+				titlecallSubTitle.gameObject.SetActive(true);
 				Match match3 = new Regex("size=[0-9]+").Match(text);
 				if (match3.Success)
 				{
@@ -1541,7 +1514,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				}
 				titlecallSubTitle.fontSize = (int)((float)titlecallSubTitle.fontSize * 0.85f);
 				titlecallSubTitle.text = text;
-				titleCallOverlay.gameObject.SetActive(value: true);
+				titleCallOverlay.gameObject.SetActive(true);
 				titleCallAnim.SetTrigger("FadeinLetter");
 				yield return new WaitForSeconds(3f);
 			}
@@ -1557,8 +1530,8 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				}
 				if (i == 12)
 				{
-					titlecallChapter.gameObject.SetActive(value: false);
-					titlecallSubTitle.gameObject.SetActive(value: true);
+					titlecallChapter.gameObject.SetActive(false);
+					titlecallSubTitle.gameObject.SetActive(true);
 					Match match4 = new Regex("size=[0-9]+").Match(text);
 					if (match4.Success)
 					{
@@ -1568,7 +1541,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 					titlecallSubTitle.fontSize = (int)((float)titlecallSubTitle.fontSize * 1.1f);
 					titlecallSubTitle.alignment = TextAnchor.MiddleCenter;
 					titlecallSubTitle.text = text;
-					titleCallOverlay.gameObject.SetActive(value: true);
+					titleCallOverlay.gameObject.SetActive(true);
 					titleCallAnim.SetTrigger("FadeinLetter");
 					yield return new WaitForSeconds(3f);
 				}
@@ -1578,8 +1551,8 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 					Dictionary<string, object> dictionary3 = new Dictionary<string, object>();
 					dictionary3.Add("Chapter ", DataManager.sv.readData.LastGameChapter);
 					Analytics.CustomEvent(eventName3, dictionary3);
-					titlecallChapter.gameObject.SetActive(value: true);
-					titlecallSubTitle.gameObject.SetActive(value: true);
+					titlecallChapter.gameObject.SetActive(true);
+					titlecallSubTitle.gameObject.SetActive(true);
 					if (DataManager.sv.readDataOnDLC.language == Language.CH)
 					{
 						titlecallChapter.text = "第" + DataManager.sv.readData.LastGameChapter + "章";
@@ -1601,15 +1574,15 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 					titlecallSubTitle.GetComponent<RectTransform>().anchorMin = new Vector2(0.15f, 0.3f);
 					titlecallSubTitle.fontSize = (int)((float)titlecallSubTitle.fontSize * 1f);
 					titlecallSubTitle.text = text;
-					titleCallOverlay.gameObject.SetActive(value: true);
+					titleCallOverlay.gameObject.SetActive(true);
 					titleCallAnim.SetTrigger("FadeinLetter");
 					yield return new WaitForSeconds(3f);
-					titlecallEnd.gameObject.SetActive(value: true);
+					titlecallEnd.gameObject.SetActive(true);
 				}
 				else if (i == 14)
 				{
-					titlecallChapter.gameObject.SetActive(value: true);
-					titlecallSubTitle.gameObject.SetActive(value: true);
+					titlecallChapter.gameObject.SetActive(true);
+					titlecallSubTitle.gameObject.SetActive(true);
 					if (DataManager.sv.readDataOnDLC.language == Language.CH)
 					{
 						titlecallChapter.text = "结语";
@@ -1631,10 +1604,10 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 					titlecallSubTitle.GetComponent<RectTransform>().anchorMin = new Vector2(0.15f, 0.3f);
 					titlecallSubTitle.fontSize = titlecallSubTitle.fontSize;
 					titlecallSubTitle.text = text;
-					titleCallOverlay.gameObject.SetActive(value: true);
+					titleCallOverlay.gameObject.SetActive(true);
 					titleCallAnim.SetTrigger("FadeinLetter");
 					yield return new WaitForSeconds(3f);
-					titlecallEnd.gameObject.SetActive(value: true);
+					titlecallEnd.gameObject.SetActive(true);
 				}
 			}
 		}
@@ -1650,9 +1623,9 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	private IEnumerator MoveMotionForExMoveEvent(Animator animCom, float waitTime)
 	{
-		animCom.SetBool("beMove", value: true);
+		animCom.SetBool("beMove", true);
 		yield return new WaitForSeconds(waitTime);
-		animCom.SetBool("beMove", value: false);
+		animCom.SetBool("beMove", false);
 	}
 
 	/// <summary>
@@ -1738,7 +1711,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 	{
 		iTween.Stop(SingletonMonoBehaviour<Player>.Instance.mapObject.gameObject);
 		iTween.tweens.Clear();
-		SingletonMonoBehaviour<Player>.Instance.mapObject.PlayerAnim.SetBool("beMove", value: false);
+		SingletonMonoBehaviour<Player>.Instance.mapObject.PlayerAnim.SetBool("beMove", false);
 		SingletonMonoBehaviour<Player>.Instance.mapObject.PositionReset(x, y);
 		if (rotate >= 0)
 		{
@@ -1786,7 +1759,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			GameObject[] array = GameObject.FindGameObjectsWithTag("entrance_hex");
 			foreach (GameObject obj in array)
 			{
-				obj.GetComponent<Animator>().SetBool("idle", value: true);
+				obj.GetComponent<Animator>().SetBool("idle", true);
 			}
 			// Reset before node 0 runs. Node 0 bumps the count to 1, so the next
 			// AdditionalRunEventNode picks node 1.
@@ -1828,7 +1801,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		GameObject[] array = GameObject.FindGameObjectsWithTag("entrance_hex");
 		foreach (GameObject obj in array)
 		{
-			obj.GetComponent<Animator>().SetBool("idle", value: false);
+			obj.GetComponent<Animator>().SetBool("idle", false);
 		}
 		state = eStatus.Idle;
 		SingletonMonoBehaviour<Player>.Instance.mapObject.moveSpeed = DataManager.sv.readData.PlayerWalkSpeed;
