@@ -126,16 +126,14 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 	/// </summary>
 	public void AddTalkEvent(int tileId, int eventOrder, string command, string mainText)
 	{
-		string text = mainText.Trim();
 		// Lines of dialogue are separated by "//".
-		string[] valBox = text.Split(new string[1] { "//" }, StringSplitOptions.None);
-		text = command.Trim();
-		string[] commandBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { "//" }, StringSplitOptions.None);
+		string[] commandBox = command.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		string[] brackets = new string[2];
-		int num = int.Parse(commandBox[1]);
+		int bracketMode = int.Parse(commandBox[1]);
 		// Mode 0 wraps text in corner brackets, or in straight quotes outside JA/CH/RU. Modes 1
 		// and 2 use no brackets. Any other mode opens a quote without closing it.
-		if (num == 0)
+		if (bracketMode == 0)
 		{
 			brackets[0] = "「";
 			brackets[1] = "」";
@@ -145,12 +143,12 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				brackets[1] = "\"";
 			}
 		}
-		else if (num == 1)
+		else if (bracketMode == 1)
 		{
 			brackets[0] = string.Empty;
 			brackets[1] = string.Empty;
 		}
-		else if (num == 2)
+		else if (bracketMode == 2)
 		{
 			brackets[0] = string.Empty;
 			brackets[1] = string.Empty;
@@ -194,31 +192,30 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddMoveEvent(int tileId, int eventOrder, string mainText, int SPmode, bool relative = false)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		bool rivers = false;
 		// Any fifth field switches on the rivers flag, whatever its value.
 		if (valBox.Length > 4)
 		{
 			rivers = true;
 		}
-		int command = int.Parse(valBox[1]);
-		int command2 = int.Parse(valBox[2]);
+		int x = int.Parse(valBox[1]);
+		int y = int.Parse(valBox[2]);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			// The target is absolute, or relative to the player (1000) or to the mapped object.
 			Point2 coordinate;
 			if (!relative)
 			{
-				coordinate = new Point2(command, command2);
+				coordinate = new Point2(x, y);
 			}
 			else if (int.Parse(valBox[0]) == 1000)
 			{
-				coordinate = SingletonMonoBehaviour<Player>.Instance.mapObject.RelativePoint(command, command2);
+				coordinate = SingletonMonoBehaviour<Player>.Instance.mapObject.RelativePoint(x, y);
 			}
 			else
 			{
-				coordinate = SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].RelativePoint(command, command2);
+				coordinate = SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].RelativePoint(x, y);
 			}
 			runEventCount++;
 			// Default completion: restore rotation in mode 2, clear the move callback, then
@@ -306,8 +303,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddSceneEffectEvent(int tileId, int eventOrder, string mainText)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
@@ -324,8 +320,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddMapMoveAndSceneEffectEvent(int tileId, int eventOrder, string mainText)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
@@ -345,8 +340,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddMoveCameraEvent(int tileId, int eventOrder, string mainText)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		float convX = SingletonMonoBehaviour<MapManager>.Instance.ClcCoordinateX(int.Parse(valBox[0]), int.Parse(valBox[1]));
 		float convY = SingletonMonoBehaviour<MapManager>.Instance.ClcCoordinateY(int.Parse(valBox[0]), int.Parse(valBox[1]));
 		eventDic[tileId][eventOrder] = new EventNode(delegate
@@ -364,8 +358,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddReturnCameraEvent(int tileId, int eventOrder, string mainText)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
@@ -392,8 +385,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddRotateEvent(int tileId, int eventOrder, string mainText, bool relative = false)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
@@ -429,8 +421,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddBalloonAnimEvent(int tileId, int eventOrder, string mainText)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
@@ -481,8 +472,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddCreateNewChrEvent(int tileId, int eventOrder, string mainText)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			int originTileId = int.Parse(valBox[0]);
@@ -506,26 +496,26 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			// node executes.
 			Addressables.LoadAssetAsync<GameObject>(fileName).Completed += delegate (AsyncOperationHandle<GameObject> handle)
 			{
-				GameObject gameObject = handle.Result;
-				GameObject gameObject2;
+				GameObject prefab = handle.Result;
+				GameObject newObj;
 				// An eleventh field makes the object a non-character of objType 3, spawned at the
 				// origin instead of at the grid position.
 				if (valBox.Length >= 11)
 				{
 					objType = 3;
-					gameObject2 = UnityEngine.Object.Instantiate(gameObject, Vector3.zero, Quaternion.identity);
+					newObj = UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
 				}
 				else
 				{
-					gameObject2 = UnityEngine.Object.Instantiate(gameObject, position, Quaternion.identity);
+					newObj = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
 				}
 				if (fileName == "nonChr" || valBox.Length >= 11)
 				{
-					gameObject2.GetComponent<MapObject>().InitializeObj(originTileId, new Point2(posX, posY), originIsCharacter: false, chrName, objType, fileNameId, 0, rotate, aiType, moveX, moveY);
+					newObj.GetComponent<MapObject>().InitializeObj(originTileId, new Point2(posX, posY), originIsCharacter: false, chrName, objType, fileNameId, 0, rotate, aiType, moveX, moveY);
 				}
 				else
 				{
-					gameObject2.GetComponent<MapObject>().InitializeObj(originTileId, new Point2(posX, posY), originIsCharacter: true, chrName, 0, fileNameId, 0, rotate, aiType, moveX, moveY);
+					newObj.GetComponent<MapObject>().InitializeObj(originTileId, new Point2(posX, posY), originIsCharacter: true, chrName, 0, fileNameId, 0, rotate, aiType, moveX, moveY);
 				}
 				// An existing entry under the same id is replaced, so a duplicate id swaps in the
 				// new object rather than throwing.
@@ -533,7 +523,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				{
 					SingletonMonoBehaviour<MapManager>.Instance.objDic.Remove(originTileId);
 				}
-				SingletonMonoBehaviour<MapManager>.Instance.objDic.Add(originTileId, gameObject2.GetComponent<MapObject>());
+				SingletonMonoBehaviour<MapManager>.Instance.objDic.Add(originTileId, newObj.GetComponent<MapObject>());
 				// The count is bumped only inside the load callback. The next node therefore waits
 				// until the asset has loaded and the object is registered.
 				runEventCount++;
@@ -544,8 +534,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddSoundClipEvent(int tileId, int eventOrder, string mainText)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		int cmd1 = int.Parse(valBox[0]);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
@@ -600,8 +589,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddTitleCallEvent(int tileId, int eventOrder, string mainText)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
@@ -618,8 +606,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddImmediatelyMove(int tileId, int eventOrder, string mainText)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			if (valBox.Length == 2)
@@ -665,19 +652,17 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 	public void AddSeriesMoveEvent(int tileId, int eventOrder, string mainText)
 	{
 		List<string> listCommand = new List<string>();
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { "/" }, StringSplitOptions.None);
-		bool flag = true;
-		string[] array = valBox;
-		foreach (string item in array)
+		string[] valBox = mainText.Trim().Split(new string[] { "/" }, StringSplitOptions.None);
+		bool isFirst = true;
+		foreach (string command in valBox)
 		{
-			if (flag)
+			if (isFirst)
 			{
-				flag = false;
+				isFirst = false;
 			}
 			else
 			{
-				listCommand.Add(item);
+				listCommand.Add(command);
 			}
 		}
 		// Advances before starting the path coroutine, so the next node runs while the object is
@@ -703,8 +688,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddMotionAnimEvent(int tileId, int eventOrder, string mainText)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
@@ -726,15 +710,14 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddExtraMoveEvent(int tileId, int eventOrder, string mainText)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			float x;
 			float y;
 			float z;
-			float num = float.Parse(valBox[3], CultureInfo.InvariantCulture);
+			float moveTime = float.Parse(valBox[3], CultureInfo.InvariantCulture);
 			GameObject objm;
 			if (int.Parse(valBox[0]) == 1000)
 			{
@@ -755,36 +738,36 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				z = SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].currentGridPosition.GetZ();
 			}
 			// Advances first. The tween and the walk animation then run in parallel with the
-			// following nodes for num seconds.
+			// following nodes for moveTime seconds.
 			AdditionalRunEventNode();
 			if (int.Parse(valBox[0]) == 1000)
 			{
-				StartCoroutine(MoveMotionForExMoveEvent(SingletonMonoBehaviour<Player>.Instance.mapObject.PlayerAnim, num));
+				StartCoroutine(MoveMotionForExMoveEvent(SingletonMonoBehaviour<Player>.Instance.mapObject.PlayerAnim, moveTime));
 			}
 			else
 			{
-				StartCoroutine(MoveMotionForExMoveEvent(SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].PlayerAnim, num));
+				StartCoroutine(MoveMotionForExMoveEvent(SingletonMonoBehaviour<MapManager>.Instance.objDic[int.Parse(valBox[0])].PlayerAnim, moveTime));
 			}
 			// x and y are tile-centre coordinates plus the offsets in fields 1 and 2. Field 3 is
 			// both the tween time and the length of the walk animation.
-			iTween.MoveTo(objm, iTween.Hash("position", new Vector3(x, y, z), "time", num, "easeType", "linear"));
+			iTween.MoveTo(objm, iTween.Hash("position", new Vector3(x, y, z), "time", moveTime, "easeType", "linear"));
 		});
 	}
 
 	public void AddLayerSetEvent(int tileId, int eventOrder, string mainText)
 	{
-		string[] array = mainText.Trim().Split(new string[1] { ":" }, StringSplitOptions.None);
-		int posX = int.Parse(array[0]);
-		int posY = int.Parse(array[1]);
-		int setId = int.Parse(array[2]);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
+		int posX = int.Parse(valBox[0]);
+		int posY = int.Parse(valBox[1]);
+		int setId = int.Parse(valBox[2]);
 		// The presence of a fourth field, with any value, adds an entrance tile tagged "destroy",
 		// which is removed on the next map change.
-		int createEntranceTile = ((array.Length >= 4) ? 1 : 0);
+		bool createEntranceTile = valBox.Length >= 4;
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
 			SingletonMonoBehaviour<MapManager>.Instance.layer.Set(posX, posY, setId);
-			if (createEntranceTile != 0)
+			if (createEntranceTile)
 			{
 				SingletonMonoBehaviour<MapManager>.Instance.CreateEntranceTile(posX, posY).tag = "destroy";
 			}
@@ -809,8 +792,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			else if (mainText == 10)
 			{
-				GameObject[] array = GameObject.FindGameObjectsWithTag("mapParts");
-				foreach (GameObject obj in array)
+				foreach (GameObject obj in GameObject.FindGameObjectsWithTag("mapParts"))
 				{
 					UnityEngine.Object.Destroy(obj);
 				}
@@ -831,8 +813,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	public void AddViewDateTextEvent(int tileId, int eventOrder, string mainText)
 	{
-		string text = mainText.Trim();
-		string[] valBox = text.Split(new string[1] { ":" }, StringSplitOptions.None);
+		string[] valBox = mainText.Trim().Split(new string[] { ":" }, StringSplitOptions.None);
 		eventDic[tileId][eventOrder] = new EventNode(delegate
 		{
 			runEventCount++;
@@ -1189,15 +1170,12 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			AdditionalRunEventNode();
 			break;
 		case 31:
-		{
-			GameObject[] array = GameObject.FindGameObjectsWithTag("WallImage");
-			foreach (GameObject obj2 in array)
+			foreach (GameObject obj in GameObject.FindGameObjectsWithTag("WallImage"))
 			{
-				UnityEngine.Object.Destroy(obj2);
+				UnityEngine.Object.Destroy(obj);
 			}
 			AdditionalRunEventNode();
 			break;
-		}
 		case 32:
 			effectObj.transform.Find("fragranceImage").gameObject.SetActive(true);
 			effectObj.SetBool("flashing", true);
@@ -1221,13 +1199,11 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			AdditionalRunEventNode();
 			break;
 		case 35:
-		{
 			timeleapEffectObj.SetBool("time_leap2", true);
 			yield return new WaitForSeconds(5.5f);
-			GameObject[] array = GameObject.FindGameObjectsWithTag("WallImage");
-			foreach (GameObject obj3 in array)
+			foreach (GameObject obj in GameObject.FindGameObjectsWithTag("WallImage"))
 			{
-				UnityEngine.Object.Destroy(obj3);
+				UnityEngine.Object.Destroy(obj);
 			}
 			GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>().enabled = true;
 			stagingObj.SetTrigger("Moment_Black");
@@ -1235,7 +1211,6 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			yield return new WaitForSeconds(1.5f);
 			AdditionalRunEventNode();
 			break;
-		}
 		}
 	}
 
@@ -1318,8 +1293,8 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		// calls AdditionalRunEventNode.
 		if (i == 0 && !DataManager.sv.readData.IsInterlude)
 		{
-			RectTransform component = LogoImage_mini.GetComponent<RectTransform>();
-			component.anchorMax = new Vector2(component.anchorMax.x, 0.2f);
+			RectTransform logoRect = LogoImage_mini.GetComponent<RectTransform>();
+			logoRect.anchorMax = new Vector2(logoRect.anchorMax.x, 0.2f);
 			LogoImage_mini.SetBool("view", true);
 			SingletonMonoBehaviour<UtilManager>.Instance.StartTitleCallSaveMethod();
 			yield break;
@@ -1342,17 +1317,14 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			Match match = new Regex("[0-9]+").Match(text);
 			if (match.Success)
 			{
-				int num = int.Parse(match.Value);
-				text = new Regex("[0-9]+").Replace(text, num.ToString(), 1);
+				int number = int.Parse(match.Value);
+				text = new Regex("[0-9]+").Replace(text, number.ToString(), 1);
 			}
 			titlecallSubTitle.text = text;
 		}
 		else if (i == 2)
 		{
-			string eventName = "TitleCall";
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("Chapter", DataManager.sv.readData.LastGameChapter);
-			Analytics.CustomEvent(eventName, dictionary);
+			Analytics.CustomEvent("TitleCall", new Dictionary<string, object> { { "Chapter", DataManager.sv.readData.LastGameChapter } });
 			titlecallChapter.gameObject.SetActive(true);
 			titlecallSubTitle.gameObject.SetActive(true);
 			if (DataManager.sv.readDataOnDLC.language == Language.CH)
@@ -1368,8 +1340,8 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			{
 				// Substring(5) skips "size=". For example, "size=060" is normalised to "size=60";
 				// only the first tag is rewritten.
-				int num = int.Parse(match.Value.Substring(5));
-				text = new Regex("size=[0-9]+").Replace(text, "size=" + num, 1);
+				int size = int.Parse(match.Value.Substring(5));
+				text = new Regex("size=[0-9]+").Replace(text, "size=" + size, 1);
 			}
 			titlecallSubTitle.text = text;
 			titleCallOverlay.gameObject.SetActive(true);
@@ -1395,27 +1367,27 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		{
 			if (i == 4)
 			{
-				Text componentInChildren = startChapter.GetComponentInChildren<Text>();
+				Text chapterText = startChapter.GetComponentInChildren<Text>();
 				startChapter.gameObject.SetActive(true);
 				if (DataManager.sv.readDataOnDLC.language == Language.CH)
 				{
-					componentInChildren.text = "第" + DataManager.sv.readData.LastGameChapter + "章";
+					chapterText.text = "第" + DataManager.sv.readData.LastGameChapter + "章";
 				}
 				else
 				{
-					componentInChildren.text = "Chapter " + DataManager.sv.readData.LastGameChapter;
+					chapterText.text = "Chapter " + DataManager.sv.readData.LastGameChapter;
 				}
-				TextGenerationSettings generationSettings = componentInChildren.GetGenerationSettings(componentInChildren.rectTransform.rect.size);
+				TextGenerationSettings generationSettings = chapterText.GetGenerationSettings(chapterText.rectTransform.rect.size);
 				TextGenerator textGenerator = new TextGenerator();
-				if (componentInChildren.fontSize == 80)
+				if (chapterText.fontSize == 80)
 				{
-					generationSettings.fontSize = componentInChildren.fontSize;
+					generationSettings.fontSize = chapterText.fontSize;
 				}
 				// The line's right anchor is the text width as a fraction of the screen plus a
 				// 0.07 margin. Example: 500 px of text on a 1000 px screen gives 0.57.
-				float x = textGenerator.GetPreferredWidth(componentInChildren.text, generationSettings) / (float)Screen.width + 0.07f;
-				RectTransform component2 = startChapter.transform.Find("LineImage").GetComponent<RectTransform>();
-				component2.anchorMax = new Vector2(x, component2.anchorMax.y);
+				float x = textGenerator.GetPreferredWidth(chapterText.text, generationSettings) / Screen.width + 0.07f;
+				RectTransform lineRect = startChapter.transform.Find("LineImage").GetComponent<RectTransform>();
+				lineRect.anchorMax = new Vector2(x, lineRect.anchorMax.y);
 				titleCallAnim.SetTrigger("ViewChapter");
 				// Advances before the 6 s display, so the card stays up while later nodes run.
 				AdditionalRunEventNode();
@@ -1459,10 +1431,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			}
 			if (i == 7)
 			{
-				string eventName2 = "ReturnTitle";
-				Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
-				dictionary2.Add("EPNo", CurrentState.SSChapter);
-				Analytics.CustomEvent(eventName2, dictionary2);
+				Analytics.CustomEvent("ReturnTitle", new Dictionary<string, object> { { "EPNo", CurrentState.SSChapter } });
 				CurrentState.ContinueMusic = false;
 				StartCoroutine(SingletonMonoBehaviour<UtilManager>.Instance.MoveSceneCoroutine("Start"));
 				yield break;
@@ -1487,11 +1456,11 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				{
 					titlecallChapter.text = "Epilogue";
 				}
-				Match match2 = new Regex("size=[0-9]+").Match(text);
-				if (match2.Success)
+				Match match = new Regex("size=[0-9]+").Match(text);
+				if (match.Success)
 				{
-					int num2 = int.Parse(match2.Value.Substring(5));
-					text = Regex.Replace(text, "size=[0-9]+", "size=" + num2);
+					int size = int.Parse(match.Value.Substring(5));
+					text = Regex.Replace(text, "size=[0-9]+", "size=" + size);
 				}
 				titlecallSubTitle.fontSize = titlecallSubTitle.fontSize;
 				titlecallSubTitle.text = text;
@@ -1504,15 +1473,15 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			{
 				titlecallChapter.gameObject.SetActive(false);
 				titlecallSubTitle.gameObject.SetActive(true);
-				Match match3 = new Regex("size=[0-9]+").Match(text);
-				if (match3.Success)
+				Match match = new Regex("size=[0-9]+").Match(text);
+				if (match.Success)
 				{
 					// Example: "size=40" becomes "size=34" (40 × 0.85, truncated). The base font
 					// size shrinks by the same factor.
-					int num3 = (int)((float)int.Parse(match3.Value.Substring(5)) * 0.85f);
-					text = Regex.Replace(text, "size=[0-9]+", "size=" + num3);
+					int size = (int)(int.Parse(match.Value.Substring(5)) * 0.85f);
+					text = Regex.Replace(text, "size=[0-9]+", "size=" + size);
 				}
-				titlecallSubTitle.fontSize = (int)((float)titlecallSubTitle.fontSize * 0.85f);
+				titlecallSubTitle.fontSize = (int)(titlecallSubTitle.fontSize * 0.85f);
 				titlecallSubTitle.text = text;
 				titleCallOverlay.gameObject.SetActive(true);
 				titleCallAnim.SetTrigger("FadeinLetter");
@@ -1532,13 +1501,13 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				{
 					titlecallChapter.gameObject.SetActive(false);
 					titlecallSubTitle.gameObject.SetActive(true);
-					Match match4 = new Regex("size=[0-9]+").Match(text);
-					if (match4.Success)
+					Match match = new Regex("size=[0-9]+").Match(text);
+					if (match.Success)
 					{
-						int num4 = (int)((float)int.Parse(match4.Value.Substring(5)) * 1.1f);
-						text = Regex.Replace(text, "size=[0-9]+", "size=" + num4);
+						int size = (int)(int.Parse(match.Value.Substring(5)) * 1.1f);
+						text = Regex.Replace(text, "size=[0-9]+", "size=" + size);
 					}
-					titlecallSubTitle.fontSize = (int)((float)titlecallSubTitle.fontSize * 1.1f);
+					titlecallSubTitle.fontSize = (int)(titlecallSubTitle.fontSize * 1.1f);
 					titlecallSubTitle.alignment = TextAnchor.MiddleCenter;
 					titlecallSubTitle.text = text;
 					titleCallOverlay.gameObject.SetActive(true);
@@ -1547,10 +1516,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 				}
 				else if (i == 13)
 				{
-					string eventName3 = "TitleCall";
-					Dictionary<string, object> dictionary3 = new Dictionary<string, object>();
-					dictionary3.Add("Chapter ", DataManager.sv.readData.LastGameChapter);
-					Analytics.CustomEvent(eventName3, dictionary3);
+					Analytics.CustomEvent("TitleCall", new Dictionary<string, object> { { "Chapter ", DataManager.sv.readData.LastGameChapter } });
 					titlecallChapter.gameObject.SetActive(true);
 					titlecallSubTitle.gameObject.SetActive(true);
 					if (DataManager.sv.readDataOnDLC.language == Language.CH)
@@ -1563,16 +1529,16 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 					}
 					titlecallChapter.GetComponent<RectTransform>().anchorMax = new Vector2(0.85f, 0.89f);
 					titlecallChapter.GetComponent<RectTransform>().anchorMin = new Vector2(0.15f, 0.67f);
-					Match match5 = new Regex("size=[0-9]+").Match(text);
-					if (match5.Success)
+					Match match = new Regex("size=[0-9]+").Match(text);
+					if (match.Success)
 					{
-						int num5 = (int)((float)int.Parse(match5.Value.Substring(5)) * 1f);
-						text = Regex.Replace(text, "size=[0-9]+", "size=" + num5);
+						int size = (int)(int.Parse(match.Value.Substring(5)) * 1f);
+						text = Regex.Replace(text, "size=[0-9]+", "size=" + size);
 					}
 					titlecallSubTitle.lineSpacing = 0.7f;
 					titlecallSubTitle.GetComponent<RectTransform>().anchorMax = new Vector2(0.85f, 0.7f);
 					titlecallSubTitle.GetComponent<RectTransform>().anchorMin = new Vector2(0.15f, 0.3f);
-					titlecallSubTitle.fontSize = (int)((float)titlecallSubTitle.fontSize * 1f);
+					titlecallSubTitle.fontSize = (int)(titlecallSubTitle.fontSize * 1f);
 					titlecallSubTitle.text = text;
 					titleCallOverlay.gameObject.SetActive(true);
 					titleCallAnim.SetTrigger("FadeinLetter");
@@ -1593,11 +1559,11 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 					}
 					titlecallChapter.GetComponent<RectTransform>().anchorMax = new Vector2(0.85f, 0.89f);
 					titlecallChapter.GetComponent<RectTransform>().anchorMin = new Vector2(0.15f, 0.67f);
-					Match match6 = new Regex("size=[0-9]+").Match(text);
-					if (match6.Success)
+					Match match = new Regex("size=[0-9]+").Match(text);
+					if (match.Success)
 					{
-						int num6 = int.Parse(match6.Value.Substring(5));
-						text = Regex.Replace(text, "size=[0-9]+", "size=" + num6);
+						int size = int.Parse(match.Value.Substring(5));
+						text = Regex.Replace(text, "size=[0-9]+", "size=" + size);
 					}
 					titlecallSubTitle.lineSpacing = 0.7f;
 					titlecallSubTitle.GetComponent<RectTransform>().anchorMax = new Vector2(0.85f, 0.7f);
@@ -1696,8 +1662,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 
 	private void DestroyMapObj()
 	{
-		GameObject[] array = GameObject.FindGameObjectsWithTag("destroy");
-		foreach (GameObject obj in array)
+		foreach (GameObject obj in GameObject.FindGameObjectsWithTag("destroy"))
 		{
 			UnityEngine.Object.Destroy(obj);
 		}
@@ -1756,8 +1721,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 		if (eventDic.ContainsKey(tileId))
 		{
 			state = eStatus.Event;
-			GameObject[] array = GameObject.FindGameObjectsWithTag("entrance_hex");
-			foreach (GameObject obj in array)
+			foreach (GameObject obj in GameObject.FindGameObjectsWithTag("entrance_hex"))
 			{
 				obj.GetComponent<Animator>().SetBool("idle", true);
 			}
@@ -1798,8 +1762,7 @@ public class EventManager : SingletonMonoBehaviour<EventManager>
 			exitEventCallback();
 			exitEventCallback = null;
 		}
-		GameObject[] array = GameObject.FindGameObjectsWithTag("entrance_hex");
-		foreach (GameObject obj in array)
+		foreach (GameObject obj in GameObject.FindGameObjectsWithTag("entrance_hex"))
 		{
 			obj.GetComponent<Animator>().SetBool("idle", false);
 		}
