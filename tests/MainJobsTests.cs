@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// The main game (DESIGN 8, jobs 11-23) played through the host as a user plays it: a new game
+/// The main game played through the host as a user plays it: a new game
 /// from the title, then walks, taps and the menu; asserts on the screen, the save and the log.
 /// </summary>
 public class MainJobsTests

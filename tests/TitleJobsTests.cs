@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The title-side jobs (DESIGN 8, jobs 1-10, 23, 24) played through the host as a user plays
+/// The splash, the title and its panels, played through the host as a user plays
 /// them: taps and waits, then what the screen, the save or the log shows.
 /// </summary>
 public class TitleJobsTests
