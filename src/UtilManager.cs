@@ -373,10 +373,10 @@ public class UtilManager : SingletonMonoBehaviour<UtilManager>
         {
             return;
         }
-        bool flag2 = SingletonMonoBehaviour<UtilManager>.Instance.SelectFloorPanelStatus != 0;
-        bool flag3 = SingletonMonoBehaviour<UtilManager>.Instance.CheckStatus != 0;
-        bool flag = SingletonMonoBehaviour<TalkManager>.Instance.BackLogStatus == TalkManager.eBackLogStatus.Open;
-        if (flag2 || flag3 || flag)
+        bool floorPanelOpen = SingletonMonoBehaviour<UtilManager>.Instance.SelectFloorPanelStatus != UtilManager.eSelectFloorPanelStatus.Close;
+        bool checkPanelOpen = SingletonMonoBehaviour<UtilManager>.Instance.CheckStatus != UtilManager.eCheckStatus.Close;
+        bool backLogOpen = SingletonMonoBehaviour<TalkManager>.Instance.BackLogStatus == TalkManager.eBackLogStatus.Open;
+        if (floorPanelOpen || checkPanelOpen || backLogOpen)
         {
             return;
         }
@@ -446,22 +446,22 @@ public class UtilManager : SingletonMonoBehaviour<UtilManager>
             // From any save-slot button, pressing right returns to the menu's first button.
             while (i < savePanelButtons.Length)
             {
-                Navigation temp1 = savePanelButtons[i].navigation;
+                Navigation slotNavigation = savePanelButtons[i].navigation;
 
-                temp1.selectOnRight = InitialButtonOnUiPanel;
+                slotNavigation.selectOnRight = InitialButtonOnUiPanel;
 
-                savePanelButtons[i].navigation = temp1;
+                savePanelButtons[i].navigation = slotNavigation;
 
                 i++;
             }
 
-            Navigation temp2 = InitialButtonOnUiPanel.navigation;
+            Navigation menuNavigation = InitialButtonOnUiPanel.navigation;
 
             // The left link stays empty until a save or load panel opens, which points it at the
             // first slot.
-            temp2.selectOnLeft = null;
+            menuNavigation.selectOnLeft = null;
 
-            InitialButtonOnUiPanel.navigation = temp2;
+            InitialButtonOnUiPanel.navigation = menuNavigation;
 
             // Cancel on the save panel then closes the whole menu. The title-call flow replaces
             // this handler.
@@ -580,11 +580,11 @@ public class UtilManager : SingletonMonoBehaviour<UtilManager>
 
             // セーブデータパネル ⇔ メニューの操作をできるようにする
 
-            Navigation temp = InitialButtonOnUiPanel.navigation;
+            Navigation menuNavigation = InitialButtonOnUiPanel.navigation;
 
-            temp.selectOnLeft = savePanelButtons[0];
+            menuNavigation.selectOnLeft = savePanelButtons[0];
 
-            InitialButtonOnUiPanel.navigation = temp;
+            InitialButtonOnUiPanel.navigation = menuNavigation;
 
             this.UiStatus = UtilManager.eUiStatus.OpenSavePanel;
         }
@@ -660,11 +660,11 @@ public class UtilManager : SingletonMonoBehaviour<UtilManager>
 
             // セーブデータパネル ⇔ メニューの操作をできるようにする
 
-            Navigation temp = InitialButtonOnUiPanel.navigation;
+            Navigation menuNavigation = InitialButtonOnUiPanel.navigation;
 
-            temp.selectOnLeft = savePanelButtons[0];
+            menuNavigation.selectOnLeft = savePanelButtons[0];
 
-            InitialButtonOnUiPanel.navigation = temp;
+            InitialButtonOnUiPanel.navigation = menuNavigation;
 
             this.UiStatus = UtilManager.eUiStatus.OpenLoadPanel;
         }
@@ -1111,11 +1111,11 @@ public class UtilManager : SingletonMonoBehaviour<UtilManager>
             SavePanelSlotTitle[i].GetComponent<RectTransform>().anchorMin = new Vector2(0.1f,0.5f);
         }
 
-        bool flag = false;
+        bool isInterlude = false;
 
         if (DataManager.sv.readData.IsInterlude || autoSaveIsInterlude)
         {
-            flag = true;
+            isInterlude = true;
         }
 
         SaveSlot saveSlot = new SaveSlot();
@@ -1133,7 +1133,7 @@ public class UtilManager : SingletonMonoBehaviour<UtilManager>
             SingletonMonoBehaviour<Player>.Instance.mapObject.rotate,
             DataManager.sv.readData.LastShape,
             DataManager.sv.readData.LastMusic,
-            flag,
+            isInterlude,
             DataManager.sv.readData.LastElevatorState);
         
         SingletonMonoBehaviour<DBManager>.Instance.WriteSaveSlotData(saveSlot);
@@ -1222,11 +1222,11 @@ public class UtilManager : SingletonMonoBehaviour<UtilManager>
 
             while (i < savePanelButtons.Length)
             {
-                Navigation temp = savePanelButtons[i].navigation;
+                Navigation slotNavigation = savePanelButtons[i].navigation;
 
-                temp.selectOnRight = null;
+                slotNavigation.selectOnRight = null;
 
-                savePanelButtons[i].navigation = temp;
+                savePanelButtons[i].navigation = slotNavigation;
 
                 i++;
             }
