@@ -35,34 +35,34 @@ public class Player : SingletonMonoBehaviour<Player>
         // originGPoint is an offset from the current tile, not an absolute tile.
         var goalPoint = new Point2((currentPoint.x + originGPoint.x), (currentPoint.y + originGPoint.y));
 
-        int val = SingletonMonoBehaviour<MapManager>.Instance.LayerGetOnMapManager(goalPoint);
+        int tileValue = SingletonMonoBehaviour<MapManager>.Instance.LayerGetOnMapManager(goalPoint);
         
         //オブジェクト分岐
-        if(val > 1000)
+        if(tileValue > 1000)
         {
             // Ids above 1000 may stand for an object registered under id * 10. The goal then
             // becomes that object's tile and id, so 1005 becomes 10050.
-            if (SingletonMonoBehaviour<MapManager>.Instance.objDic.ContainsKey(val * 10))
+            if (SingletonMonoBehaviour<MapManager>.Instance.objDic.ContainsKey(tileValue * 10))
             {
-                goalPoint = SingletonMonoBehaviour<MapManager>.Instance.objDic[val * 10].currentGridPosition;
-                val *= 10;
+                goalPoint = SingletonMonoBehaviour<MapManager>.Instance.objDic[tileValue * 10].currentGridPosition;
+                tileValue *= 10;
 
             }
         }
 
         // A free tile (0) is a plain walk. 2 and ids of 100 or more are passed as the goal so that
         // reaching them fires the event. Values 1 and 3..99 are ignored.
-        if (val == 0)
+        if (tileValue == 0)
         {
             mapObject.PreMoveUsingAStar(goalPoint);
         }
-        else if(val == 2)
+        else if(tileValue == 2)
         {
             mapObject.PreMoveUsingAStar(goalPoint, 2);
         }
-        else if (val >= 100)
+        else if (tileValue >= 100)
         {
-            mapObject.PreMoveUsingAStar(goalPoint, val);
+            mapObject.PreMoveUsingAStar(goalPoint, tileValue);
         }
     }
 
