@@ -100,8 +100,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 			ChangeChannel();
 			channel1.clip = BGM[NoOfSE];
 			channel1.time = time;
-			float time1 = 1f;
-			StartCoroutine(CrossBGM(time1));
+			StartCoroutine(CrossBGM(1f));
 			playBGM = true;
 
 		}
@@ -166,9 +165,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 	  ));
 	}
 
-	void OnUpdateFadeInBGM(float val)
+	void OnUpdateFadeInBGM(float volume)
 	{
-		channel1.volume = val;
+		channel1.volume = volume;
 	}
 
 	public void FadeOutBGM(float time)
@@ -185,9 +184,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 	  ));
 	}
 
-	void OnUpdateFadeOutBGM(float val)
+	void OnUpdateFadeOutBGM(float volume)
     {
-		channel2.volume = val;
+		channel2.volume = volume;
 	}
 
 	/// <summary>
@@ -236,9 +235,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
   ));
 	}
 
-	void OnUpdateFadeVolume(float val)
+	void OnUpdateFadeVolume(float volume)
 	{
-		channel1.volume = val;
+		channel1.volume = volume;
 	}
 
 
