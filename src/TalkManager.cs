@@ -303,8 +303,8 @@ public class TalkManager : SingletonMonoBehaviour<TalkManager>
 		currentLine = -1;
 	}
 
-	private string FillCurrentTextForSpace (string val){
-		return "<color=#FFFFFF00>"+val+"</color>";
+	private string FillCurrentTextForSpace (string hiddenText){
+		return "<color=#FFFFFF00>"+hiddenText+"</color>";
 	}
 
 
