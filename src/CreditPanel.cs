@@ -58,11 +58,11 @@ public class CreditPanel : MonoBehaviour
         // credits rise in from the bottom (1188 at 1080 tall).
         Element1.GetComponent<HorizontalLayoutGroup>().padding.top = (int)(Screen.height * 1.1f);
 
-        HorizontalLayoutGroup obj = DraneViaLogo.GetComponent<HorizontalLayoutGroup>();
-        obj.padding.top = (int)(Screen.height * 0.95f);
-        obj.padding.left = (int)(Screen.width * 0.33f);
-        obj.padding.right = (int)(Screen.width * 0.33f);
-        obj.padding.bottom = (int)(Screen.height * 0.33f);
+        HorizontalLayoutGroup logoLayout = DraneViaLogo.GetComponent<HorizontalLayoutGroup>();
+        logoLayout.padding.top = (int)(Screen.height * 0.95f);
+        logoLayout.padding.left = (int)(Screen.width * 0.33f);
+        logoLayout.padding.right = (int)(Screen.width * 0.33f);
+        logoLayout.padding.bottom = (int)(Screen.height * 0.33f);
 
 
         SelectChOrOtherView();
