@@ -940,8 +940,7 @@ public class StartManager : SingletonMonoBehaviour<StartManager>
         // The panel is parented to MainUI's parent, not to MainUI, so it is not driven by MainUI's
         // Animator.
         CreditPanelIns = Instantiate(CreditPanelPref, MainUI.transform.parent.transform, false);
-        var cpl = CreditPanelIns.GetComponent<CreditPanel>();
-        cpl.NormalViewing();
+        CreditPanelIns.GetComponent<CreditPanel>().NormalViewing();
     }
 
     public void PushQuitButton()
