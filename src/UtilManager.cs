@@ -348,11 +348,11 @@ public class UtilManager : SingletonMonoBehaviour<UtilManager>
             {
                 // データベースに存在しないと、ローカライズが反映されていないのでここでやる
 
-                LocalizeTextCom itcCom = slotText.GetComponent<LocalizeTextCom>();
+                LocalizeTextCom localizeText = slotText.GetComponent<LocalizeTextCom>();
 
-                if (itcCom != null)
+                if (localizeText != null)
                 {
-                    slotText.text = itcCom.GetLocalizeString();
+                    slotText.text = localizeText.GetLocalizeString();
                 }
 
                 // Unused slots get a lower anchorMin.y (0.1) so the placeholder title is placed
