@@ -148,10 +148,10 @@ public class MapObject : MonoBehaviour
     /// </summary>
     public IEnumerator MoveOnEvent2(List<string> listCommand)
     {
-        var val = listCommand[0];
+        var command = listCommand[0];
         listCommand.RemoveAt(0);
 
-        string changedCommand = val.Trim();
+        string changedCommand = command.Trim();
         string[] valBox = changedCommand.Split(new string[] { ":" }, System.StringSplitOptions.None);
 
         // The remaining commands run from moveCallBack, so each command type must end by calling
