@@ -19,7 +19,7 @@ public class AStar
         List<Point2> path = new List<Point2>();
         int width = layer.Width;
         int height = layer.Height;
-        if (!IsInside(layer, start) || !IsInside(layer, goal))
+        if (!layer.IsInside(start.x, start.y) || !layer.IsInside(goal.x, goal.y))
         {
             return path;
         }
@@ -73,7 +73,7 @@ public class AStar
             {
                 int nx = x + dx[d];
                 int ny = y + dy[d];
-                if (nx < 0 || nx >= width || ny < 0 || ny >= height)
+                if (!layer.IsInside(nx, ny))
                 {
                     continue;
                 }
@@ -100,11 +100,6 @@ public class AStar
         public int index;
         public int f;
         public int h;
-    }
-
-    private static bool IsInside(Layer2D layer, Point2 point)
-    {
-        return 0 <= point.x && point.x < layer.Width && 0 <= point.y && point.y < layer.Height;
     }
 
     private static bool CanEnter(int value, bool isGoal, int selfId, int goalObjId, bool rivers)

@@ -19,7 +19,7 @@ public class Layer2D
         values = new int[width * height];
     }
 
-    private bool IsInside(int x, int y)
+    public bool IsInside(int x, int y)
     {
         return 0 <= x && x < Width && 0 <= y && y < Height;
     }
