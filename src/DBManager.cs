@@ -210,31 +210,16 @@ public class DBManager : SingletonMonoBehaviour<DBManager>
 	public void UpdateDBEvent()
 	{
 		SaveData sv = DataManager.sv;
-		List<int> eventIds = new List<int>();
-		Dictionary<int, List<CurrentEvent>> groups = new Dictionary<int, List<CurrentEvent>>();
-		foreach (CurrentEvent currentEvent in sv.currentEvents)
-		{
-			if (currentEvent.mapId != sv.readData.LastMapId)
-			{
-				continue;
-			}
-			if (!groups.ContainsKey(currentEvent.eventId))
-			{
-				groups.Add(currentEvent.eventId, new List<CurrentEvent>());
-				eventIds.Add(currentEvent.eventId);
-			}
-			groups[currentEvent.eventId].Add(currentEvent);
-		}
-
 		EventManager eventManager = SingletonMonoBehaviour<EventManager>.Instance;
-		foreach (int eventId in eventIds)
+		// GroupBy keeps the first-seen order of the groups and the table order within each, and
+		// OrderBy is stable, so rows with the same orderId keep their table order.
+		foreach (IGrouping<int, CurrentEvent> group in sv.currentEvents.Where(e => e.mapId == sv.readData.LastMapId).GroupBy(e => e.eventId))
 		{
-			// OrderBy is stable, so rows with the same orderId keep their table order.
-			List<CurrentEvent> rows = groups[eventId].OrderBy(e => e.orderId).ToList();
-			eventManager.CreateEventNodeClass(eventId, rows.Count);
+			List<CurrentEvent> rows = group.OrderBy(e => e.orderId).ToList();
+			eventManager.CreateEventNodeClass(group.Key, rows.Count);
 			for (int i = 0; i < rows.Count; i++)
 			{
-				AddEventNode(eventManager, eventId, i, rows[i]);
+				AddEventNode(eventManager, group.Key, i, rows[i]);
 			}
 		}
 	}
