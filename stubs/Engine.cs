@@ -71,9 +71,10 @@ namespace UnityEngine
 
         /// <summary>
         /// Stand-in only: makes the root object go a prefab template, outside every scene: never updated
-        /// or started, not found by Find*WithTag or FindObjectOfType, not destroyed by scene loads.
-        /// Instantiate of it makes a normal scene object. Create templates inside Build (or a scene
-        /// builder) and mark them before it returns, so their own Awake and OnEnable never run.
+        /// or started, not found by Find*WithTag or FindObjectOfType. One made by a scene builder goes
+        /// at the next scene load; one made before any scene stays. Instantiate of it makes a normal
+        /// scene object. Create templates inside Build (or a scene builder) and mark them before it
+        /// returns, so their own Awake and OnEnable never run.
         /// </summary>
         public static void KeepAsAsset(GameObject go)
         {
@@ -84,6 +85,7 @@ namespace UnityEngine
                 t.parentRef = null;
             }
             go.assetRoot = true;
+            go.sceneAsset = ActiveScene != "";
         }
 
         /// <summary>Stand-in only: the live objects of the scene and the kept ones, in hierarchy order.</summary>
@@ -596,12 +598,13 @@ namespace UnityEngine
             }
         }
 
-        // Every object not kept by DontDestroyOnLoad goes, then the scene's builder makes the new ones.
+        // Every object not kept by DontDestroyOnLoad, and the old scene's templates, go; then the
+        // scene's builder makes the new ones.
         private static void LoadNow(string name)
         {
             foreach (GameObject go in objects.ToArray())
             {
-                if (!go.destroyed && go.transformRef.parentRef is null && !go.keptRoot && !go.assetRoot)
+                if (!go.destroyed && go.transformRef.parentRef is null && !go.keptRoot && (!go.assetRoot || go.sceneAsset))
                 {
                     DestroyNow(go);
                 }

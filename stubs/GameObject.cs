@@ -19,6 +19,8 @@ namespace UnityEngine
         // Set on a root: kept across scene loads (DontDestroyOnLoad) / a prefab template (StandIn.KeepAsAsset).
         internal bool keptRoot;
         internal bool assetRoot;
+        // A template made by a scene builder goes with that scene, as Unity unloads a scene's assets.
+        internal bool sceneAsset;
 
         public GameObject() : this("New Game Object")
         {
