@@ -98,19 +98,10 @@ namespace UnityEngine
                 {
                     if (go.transformRef.parentRef is null)
                     {
-                        AddTree(go, list);
+                        Engine.CollectAll(go, list);
                     }
                 }
                 return list;
-            }
-        }
-
-        private static void AddTree(GameObject go, List<GameObject> list)
-        {
-            list.Add(go);
-            foreach (Transform child in go.transformRef.children)
-            {
-                AddTree(child.owner, list);
             }
         }
     }
@@ -370,7 +361,7 @@ namespace UnityEngine
             }
         }
 
-        private static void CollectAll(GameObject go, List<GameObject> list)
+        internal static void CollectAll(GameObject go, List<GameObject> list)
         {
             list.Add(go);
             foreach (Transform child in go.transformRef.children)

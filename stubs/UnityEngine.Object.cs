@@ -162,7 +162,7 @@ namespace UnityEngine
                 sourceRoot = component.gameObject;
             }
             List<GameObject> sources = new List<GameObject>();
-            Collect(sourceRoot, sources);
+            Engine.CollectAll(sourceRoot, sources);
             List<GameObject> clones = new List<GameObject>();
             foreach (GameObject source in sources)
             {
@@ -230,15 +230,6 @@ namespace UnityEngine
                 }
             }
             return (T)map[original];
-        }
-
-        private static void Collect(GameObject go, List<GameObject> list)
-        {
-            list.Add(go);
-            foreach (Transform child in go.transformRef.children)
-            {
-                Collect(child.gameObject, list);
-            }
         }
 
         private static FieldInfo[] Fields(Type type)
