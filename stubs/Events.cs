@@ -7,7 +7,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
 
     [Serializable]
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
         internal List<UnityAction> listeners = new List<UnityAction>();
 
@@ -15,11 +15,7 @@ namespace UnityEngine.Events
         {
             listeners.Clear();
         }
-    }
 
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
         public void AddListener(UnityAction call)
         {
             listeners.Add(call);

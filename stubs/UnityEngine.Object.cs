@@ -122,10 +122,6 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (go is T found)
-                {
-                    return found;
-                }
                 foreach (Component component in go.components)
                 {
                     if (component is T match && !component.destroyed)
