@@ -95,15 +95,12 @@ namespace UnityEngine
         {
             get
             {
-                foreach (GameObject go in Engine.SceneObjects())
+                foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
                 {
-                    if (go.tagValue == "MainCamera" && go.activeInHierarchy)
+                    Camera camera = go.GetComponent<Camera>();
+                    if (camera != null && camera.enabled)
                     {
-                        Camera camera = go.GetComponent<Camera>();
-                        if (camera != null && camera.enabled)
-                        {
-                            return camera;
-                        }
+                        return camera;
                     }
                 }
                 return null;

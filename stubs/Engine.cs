@@ -349,7 +349,7 @@ namespace UnityEngine
             }
         }
 
-        private static void CollectActive(GameObject go, List<GameObject> list)
+        internal static void CollectActive(GameObject go, List<GameObject> list)
         {
             list.Add(go);
             foreach (Transform child in go.transformRef.children)

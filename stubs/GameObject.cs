@@ -136,7 +136,22 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             List<T> list = new List<T>();
-            CollectInChildren(this, list);
+            if (!activeInHierarchy)
+            {
+                return list.ToArray();
+            }
+            List<GameObject> active = new List<GameObject>();
+            Engine.CollectActive(this, active);
+            foreach (GameObject go in active)
+            {
+                foreach (Component component in go.components)
+                {
+                    if (component is T match && !component.destroyed)
+                    {
+                        list.Add(match);
+                    }
+                }
+            }
             return list.ToArray();
         }
 
@@ -144,25 +159,6 @@ namespace UnityEngine
         {
             T[] all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default(T);
-        }
-
-        private static void CollectInChildren<T>(GameObject go, List<T> list)
-        {
-            if (!go.activeInHierarchy)
-            {
-                return;
-            }
-            foreach (Component component in go.components)
-            {
-                if (component is T match && !component.destroyed)
-                {
-                    list.Add(match);
-                }
-            }
-            foreach (Transform child in go.transformRef.children)
-            {
-                CollectInChildren(child.owner, list);
-            }
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
