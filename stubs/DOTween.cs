@@ -123,8 +123,14 @@ namespace DG.Tweening
         /// <summary>Tweens only the alpha of the colour the getter reads.</summary>
         public static Tweener ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
         {
+            return Alpha(setter.Target as UnityEngine.Object, getter, setter, endValue, duration);
+        }
+
+        // target: the object whose destruction kills the tween.
+        internal static Tweener Alpha(UnityEngine.Object target, DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
+        {
             float start = 0f;
-            return Add(new Tweener(duration, setter.Target as UnityEngine.Object,
+            return Add(new Tweener(duration, target,
                 () => start = getter().a,
                 t =>
                 {
@@ -186,15 +192,7 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            float start = 0f;
-            return DOTween.Add(new Tweener(duration, target,
-                () => start = target.color.a,
-                t =>
-                {
-                    Color color = target.color;
-                    color.a = start + (endValue - start) * t;
-                    target.color = color;
-                }));
+            return DOTween.Alpha(target, () => target.color, color => target.color = color, endValue, duration);
         }
     }
 

@@ -158,21 +158,14 @@ public class iTween : MonoBehaviour
             {
                 continue;
             }
-            MethodInfo found = null;
-            object[] arguments = null;
-            if (value != null)
-            {
-                found = Engine.FindMethod(behaviour.GetType(), method, 1);
-                arguments = new object[] { value };
-            }
-            if (found == null)
-            {
-                found = Engine.FindMethod(behaviour.GetType(), method, 0);
-                arguments = null;
-            }
+            MethodInfo found = value == null ? null : Engine.FindMethod(behaviour.GetType(), method, 1);
             if (found != null)
             {
-                Engine.Call(behaviour, found, arguments);
+                Engine.Call(behaviour, found, new object[] { value });
+            }
+            else
+            {
+                Engine.SendMessage(behaviour, method);
             }
         }
     }
