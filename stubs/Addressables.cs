@@ -140,19 +140,9 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
             get { return load == null ? default(TObject) : load.result; }
         }
 
-        public AsyncOperationStatus Status
-        {
-            get { return load == null ? AsyncOperationStatus.None : load.status; }
-        }
-
-        public bool IsDone
-        {
-            get { return Status != AsyncOperationStatus.None; }
-        }
-
         bool IStandInWait.IsFinished
         {
-            get { return IsDone; }
+            get { return load != null && load.status != AsyncOperationStatus.None; }
         }
 
         public event Action<AsyncOperationHandle<TObject>> Completed

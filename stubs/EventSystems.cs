@@ -104,12 +104,8 @@ namespace UnityEngine.EventSystems
         public abstract void Process();
     }
 
-    public abstract class PointerInputModule : BaseInputModule
-    {
-    }
-
     /// <summary>Process is left to the subclass (the game's IgnoreMouseInputModule).</summary>
-    public abstract class StandaloneInputModule : PointerInputModule
+    public abstract class StandaloneInputModule : BaseInputModule
     {
         private float previousHorizontal;
         private float previousVertical;

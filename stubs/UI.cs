@@ -127,16 +127,8 @@ namespace UnityEngine.UI
     }
 
     [RequireComponent(typeof(RectTransform))]
-    public abstract class LayoutGroup : UIBehaviour
+    public class HorizontalLayoutGroup : UIBehaviour
     {
         public RectOffset padding { get; set; } = new RectOffset();
-    }
-
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
     }
 }
