@@ -16,7 +16,7 @@ public class DBManagerTests
 
     private static SaveData Saved()
     {
-        return JsonUtility.FromJson<SaveData>(File.ReadAllText(Path.Combine(StandIn.PersistentDataPath, "savedata.json")));
+        return JsonUtility.FromJson<SaveData>(HostRun.SaveFile(StandIn.PersistentDataPath));
     }
 
     [Fact]
@@ -127,9 +127,9 @@ public class DataTests
         SaveData sv = DataManager.sv;
         foreach (Language language in (Language[])Enum.GetValues(typeof(Language)))
         {
+            sv.readDataOnDLC.language = language;
             foreach (EventFlow row in master.eventFlow.rows)
             {
-                sv.readDataOnDLC.language = language;
                 sv.readData.LastGameSection = row.gameSection;
                 sv.readData.LastMapId = row.mapId;
                 events.InitializeEventManager();

@@ -57,6 +57,17 @@ public static class HostRun
         return dir;
     }
 
+    /// <summary>A cleared game (game state 0 = 1) whose side-story episodes `read` are read.</summary>
+    public static string ClearedSave(params int[] read)
+    {
+        int[] dlc1 = new int[31];
+        foreach (int episode in read)
+        {
+            dlc1[episode] = 2;
+        }
+        return SaveDirWith("{\"gameStates\":[{\"id\":0,\"value1\":1},{\"id\":3,\"value1\":0}],\"readDataOnDLC\":{\"language\":1,\"DLC1\":[" + string.Join(",", dlc1) + "]}}");
+    }
+
     /// <summary>What each screen command printed, after what came before the first (index 0).</summary>
     public static string[] Screens(string output)
     {

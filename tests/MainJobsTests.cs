@@ -184,8 +184,7 @@ public class MainJobsTests
     [Fact]
     public void InASideStoryTheMenuKeyOffersToReturnToTheTitle()
     {
-        string dir = HostRun.SaveDirWith("{\"readDataOnDLC\":{\"language\":1},\"gameStates\":[{\"id\":0,\"value1\":1},{\"id\":3,\"value1\":0}]}");
-        string output = HostRun.RunIn(dir, "wait 10\nDown\nA\nwait 2\nA\nwait 8\nPlus\nwait 1\nscreen\nA\nwait 4\nscreen\n");
+        string output = HostRun.RunIn(HostRun.ClearedSave(), "wait 10\nDown\nA\nwait 2\nA\nwait 8\nPlus\nwait 1\nscreen\nA\nwait 4\nscreen\n");
 
         string[] screens = HostRun.Screens(output);
         Assert.Contains("NormalPanel/Text: \"This is a little extra story after the main one.\"", screens[^2]);

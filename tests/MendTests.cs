@@ -117,10 +117,7 @@ public class MendTests
             cells[i].transform.SetParent(content.transform, false);
         }
 
-        for (int i = 0; i < 20; i++)
-        {
-            StandIn.RunFrame();
-        }
+        Frames(20);
 
         Assert.Same(cells[1], EventSystem.current.currentSelectedGameObject);
         Assert.False(controller.notOpen);
@@ -134,7 +131,7 @@ public class MendTests
         {
             GameObject prefab = new GameObject(hex);
             StandIn.KeepAsAsset(prefab);
-            typeof(MapManager).GetField(hex).SetValue(map, prefab);
+            Make.Set(map, hex, prefab);
         }
         map.layer = new Layer2D(3, 1);
         return map;

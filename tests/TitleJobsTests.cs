@@ -16,17 +16,6 @@ public class TitleJobsTests
 
     private const string MenuLanguagePanel = Title + "Down\nDown\nA\nwait 1\nA\nwait 1\n";
 
-    /// <summary>A cleared game (game state 0 = 1) whose side-story episodes `read` are read.</summary>
-    private static string ClearedSave(params int[] read)
-    {
-        int[] dlc1 = new int[31];
-        foreach (int episode in read)
-        {
-            dlc1[episode] = 2;
-        }
-        return HostRun.SaveDirWith("{\"gameStates\":[{\"id\":0,\"value1\":1},{\"id\":3,\"value1\":0}],\"readDataOnDLC\":{\"language\":1,\"DLC1\":[" + string.Join(",", dlc1) + "]}}");
-    }
-
     [Fact]
     public void SplashGivesWayToTheTitleWithNewGameSelected()
     {
@@ -120,7 +109,7 @@ public class TitleJobsTests
     public void SideStoryEpisodeStartsAndReturnsToTheRestoredPanel()
     {
         // Episode 1 unread (shown locked), 2 unread (hidden), 3 read.
-        string output = HostRun.RunIn(ClearedSave(3), SideStories + "screen\nA\nwait 8\nA\nwait 1\nA\nwait 6\nscreen\n");
+        string output = HostRun.RunIn(HostRun.ClearedSave(3), SideStories + "screen\nA\nwait 8\nA\nwait 1\nA\nwait 6\nscreen\n");
 
         string[] screens = HostRun.Screens(output);
         Assert.Contains("Content/Element1/LockPanel/Image/Text: Locked", screens[1]);
@@ -138,7 +127,7 @@ public class TitleJobsTests
     {
         string turns = string.Concat(Enumerable.Repeat("Right\nwait 0.3\n", 55));
 
-        string output = HostRun.RunIn(ClearedSave(), SideStories + "Down\nA\nwait 1\nRight\nwait 0.3\nRight\nwait 0.3\nLeft\nwait 0.3\nscreen\n" + turns + "screen\n", "--steam", "english");
+        string output = HostRun.RunIn(HostRun.ClearedSave(), SideStories + "Down\nA\nwait 1\nRight\nwait 0.3\nRight\nwait 0.3\nLeft\nwait 0.3\nscreen\n" + turns + "screen\n", "--steam", "english");
 
         string[] screens = HostRun.Screens(output);
         Assert.Contains("Pages/Page2: Encyclopedia page 2 / 57", screens[1]);
@@ -150,7 +139,7 @@ public class TitleJobsTests
     [Fact]
     public void SoundModePlaysTheChosenTrackAndShowsItsArtistTitleAndLicence()
     {
-        string screen = HostRun.RunIn(ClearedSave(), SideStories + "Down\nDown\nA\nwait 1\nDown\nwait 0.3\nA\nwait 0.5\nscreen\n");
+        string screen = HostRun.RunIn(HostRun.ClearedSave(), SideStories + "Down\nDown\nA\nwait 1\nDown\nwait 0.3\nA\nwait 0.5\nscreen\n");
 
         Assert.Contains("MusicPanel/Body/Artist/Text2: Artist 2", screen);
         Assert.Contains("MusicPanel/Body/Title/Text2: Track 2", screen);
@@ -172,7 +161,7 @@ public class TitleJobsTests
     {
         int[] others = Enumerable.Range(2, 28).ToArray();
 
-        string output = HostRun.RunIn(ClearedSave(others), SideStories + "A\nwait 1\n", "--steam", "english");
+        string output = HostRun.RunIn(HostRun.ClearedSave(others), SideStories + "A\nwait 1\n", "--steam", "english");
 
         Assert.Contains("achievement: complete_dlc", output);
     }
