@@ -174,7 +174,7 @@ public static class MainScene
         util.UIOpenPanel = Make.Anim("UIOpenPanel", canvas).gameObject;
 
         Animator menu = util.UIOpenPanel.GetComponent<Animator>();
-        GameObject slide = Show(menu, Make.Obj("SlidePanel", util.UIOpenPanel), "openMenu");
+        GameObject slide = ShowWhileBools.Add(menu, Make.Obj("SlidePanel", util.UIOpenPanel), "openMenu");
         util.SlidePanelText = Make.Text("MenuTitle", slide, "Menu").gameObject;
         util.SlidePanelTextForCH = Make.Text("MenuTitleCH", slide, "菜单").gameObject;
         util.SlidePanelText.AddComponent<FontLanguageSet>();
@@ -184,7 +184,7 @@ public static class MainScene
 
         // Built shown: UtilManager.Start collects its buttons before the first Update hides it.
         util.SaveDataPanelGroup = Make.Group("SaveDataPanel", util.UIOpenPanel);
-        Show(menu, util.SaveDataPanelGroup.gameObject, "openSavePanel", "openLoadPanel", "titleCall");
+        ShowWhileBools.Add(menu, util.SaveDataPanelGroup.gameObject, "openSavePanel", "openLoadPanel", "titleCall");
         util.SaveDataPanelGroup.interactable = false;
         util.SavePanelSlotTitle = new Text[8];
         util.SavePanelSlotDate = new Text[8];
@@ -204,7 +204,7 @@ public static class MainScene
         util.CheckPanel = Make.Anim("CheckPanel", canvas).gameObject;
         util.CheckPanelGroup = util.CheckPanel.AddComponent<CanvasGroup>();
         util.CheckPanelGroup.interactable = false;
-        GameObject prompt = Show(util.CheckPanel.GetComponent<Animator>(), Make.Obj("Window", util.CheckPanel), "openCheckPanel");
+        GameObject prompt = ShowWhileBools.Add(util.CheckPanel.GetComponent<Animator>(), Make.Obj("Window", util.CheckPanel), "openCheckPanel");
         util.CheckPanelText = Make.Text("Text", prompt);
         util.CheckPanelText.gameObject.AddComponent<FontLanguageSet>();
         util.InitialButtonGameObjectOnCheckPanel = Make.Button("OKButton", prompt, util.PushOKButton, "OK").gameObject;
@@ -212,7 +212,7 @@ public static class MainScene
 
         // The floor buttons act on A's release (SelectFloorUI.OnUp); B closes the panel.
         util.SelectFloorPanel = Make.Anim("SelectFloorPanel", canvas);
-        GameObject floors = Show(util.SelectFloorPanel, Make.Obj("Floors", util.SelectFloorPanel.gameObject), "1_4Open", "1_4_5Open", "1_4_B1Open", "1_4_6_B1Open", "FullOpen");
+        GameObject floors = ShowWhileBools.Add(util.SelectFloorPanel, Make.Obj("Floors", util.SelectFloorPanel.gameObject), "1_4Open", "1_4_5Open", "1_4_B1Open", "1_4_6_B1Open", "FullOpen");
         Make.Image("AIcon", floors).gameObject.AddComponent<AIconWithElebeter>();
         for (int i = 0; i < 5; i++)
         {
@@ -228,17 +228,8 @@ public static class MainScene
             }
         }
         // 1_4Open's layout holds floors 1 to 4; the others hold a fifth.
-        Show(util.SelectFloorPanel, floors.transform.Find("Floor5").gameObject, "1_4_5Open", "1_4_B1Open", "1_4_6_B1Open", "FullOpen");
+        ShowWhileBools.Add(util.SelectFloorPanel, floors.transform.Find("Floor5").gameObject, "1_4_5Open", "1_4_B1Open", "1_4_6_B1Open", "FullOpen");
         util.OverallFadeOutImage = Make.Anim("OverallFadeOut", canvas);
-    }
-
-    /// <summary>The panel shows while any of the bools of animator is true.</summary>
-    private static GameObject Show(Animator animator, GameObject panel, params string[] bools)
-    {
-        ShowWhileBools show = animator.gameObject.AddComponent<ShowWhileBools>();
-        show.panel = panel;
-        show.bools = bools;
-        return panel;
     }
 
     /// <summary>A blank prefab.</summary>

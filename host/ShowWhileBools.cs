@@ -8,10 +8,20 @@ public class ShowWhileBools : MonoBehaviour
 {
     public GameObject panel;
     public string[] bools;
+    private Animator animator;
+
+    /// <summary>The panel shows while any of the bools of animator is true.</summary>
+    public static GameObject Add(Animator animator, GameObject panel, params string[] bools)
+    {
+        ShowWhileBools show = animator.gameObject.AddComponent<ShowWhileBools>();
+        show.animator = animator;
+        show.panel = panel;
+        show.bools = bools;
+        return panel;
+    }
 
     private void Update()
     {
-        Animator animator = GetComponent<Animator>();
         bool open = false;
         foreach (string name in bools)
         {

@@ -37,7 +37,7 @@ public static class TitleScenes
         StartManager start = Make.Obj("StartManager").AddComponent<StartManager>();
         start.BackImageCanvas = Make.Obj("BackImageCanvas", canvas).AddComponent<Canvas>();
         GameObject mainUI = Make.Obj("MainUI", canvas);
-        mainUI.AddComponent<Animator>();
+        Animator mainUIAnimator = mainUI.AddComponent<Animator>();
         start.MainUI = mainUI;
         start.stagingObj = Make.Anim("Staging", canvas);
         Make.Text("ChCounsel", mainUI, "抵制不良游戏，拒绝盗版游戏。注意自我保护，谨防受骗上当。适度游戏益脑，沉迷游戏伤身。合理安排时间，享受健康生活。", false);
@@ -105,21 +105,13 @@ public static class TitleScenes
         GameObject musicPanel = MusicPanel(start, mainUI);
         start.CreditPanelPref = Boot.CreditPanelPrefab();
 
-        ShowWhile(mainUI, "openLoadPanel", start.SaveDataPanelGroup.gameObject);
-        ShowWhile(mainUI, "openMenuPanel", start.OtherMenuPanelGroup.gameObject);
-        ShowWhile(mainUI, "OpenControllerGuide", guide);
-        ShowWhile(mainUI, "OpenSideStoryPanel", sidePanel);
-        ShowWhile(mainUI, "OpenEncyclopedia", encyclopedia);
-        ShowWhile(mainUI, "OpenSoundMode", musicPanel);
+        ShowWhileBools.Add(mainUIAnimator, start.SaveDataPanelGroup.gameObject, "openLoadPanel");
+        ShowWhileBools.Add(mainUIAnimator, start.OtherMenuPanelGroup.gameObject, "openMenuPanel");
+        ShowWhileBools.Add(mainUIAnimator, guide, "OpenControllerGuide");
+        ShowWhileBools.Add(mainUIAnimator, sidePanel, "OpenSideStoryPanel");
+        ShowWhileBools.Add(mainUIAnimator, encyclopedia, "OpenEncyclopedia");
+        ShowWhileBools.Add(mainUIAnimator, musicPanel, "OpenSoundMode");
         mainUI.AddComponent<TitleIntro>().start = start;
-    }
-
-    /// <summary>The panel shows while MainUI's Animator bool is true, as its animation clip does.</summary>
-    private static void ShowWhile(GameObject mainUI, string animatorBool, GameObject panel)
-    {
-        ShowWhileBools show = mainUI.AddComponent<ShowWhileBools>();
-        show.panel = panel;
-        show.bools = new string[] { animatorBool };
     }
 
     /// <summary>A top button whose label sits at BUTTON/TEXTNAME, as the title's Find paths expect.</summary>
